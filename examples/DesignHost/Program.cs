@@ -42,8 +42,9 @@ namespace DesignHost
 				control.Size = new Size(300, 150);
 				control.Location = new Point(20, 20);
 				root.Controls.Add(control);
+				// Mono's selection service takes only controls; a tray component stays unselected.
+				((ISelectionService)host.GetService(typeof(ISelectionService))).SetSelectedComponents(new[] { component });
 			}
-			((ISelectionService)host.GetService(typeof(ISelectionService))).SetSelectedComponents(new[] { component });
 
 			var window = new Form { Text = "DesignHost - " + type.Name, Size = new Size(1100, 700) };
 			var properties = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = component };
