@@ -55,7 +55,7 @@ namespace Infragistics.Win.Design.Tests
 			{
 				{ "ServerURL", "http://srv/olap/msmdpump.dll" }, { "Catalog", "Adventure Works DW" }, { "Cube", "Adventure Works" },
 				{ "Rows", "[Date].[Calendar]" }, { "Columns", "[Product].[Category]" }, { "Measures", "[Measures].[Sales Amount]" },
-				{ "Filters", "[Geography].[Country]" }, { "Username", "user" }, { "Password", "secret" },
+				{ "Filters", "[Geography].[Country]" }, { "Username", "user" }, { "Password", "secret" }, { "OLAPVersion", 5 },
 			};
 			using (var host = new TestHost())
 			{

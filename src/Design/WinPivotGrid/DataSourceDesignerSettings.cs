@@ -116,6 +116,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
                 retValue.ServerURL = url;
                 retValue.Username = username;
                 retValue.Password = password;
+                retValue.OLAPVersion = olapVersion;
 
                 return retValue;
             }
