@@ -40,7 +40,7 @@ namespace Infragistics.Win.Design
 			=> items.Add(new DesignerActionPropertyItem(memberName, displayName ?? memberName, this.GetCategory(category), description));
 
 		protected void AddActionMethodItem(DesignerActionItemCollection items, DesignerActionList actionList, string memberName, string displayName, string category, string description)
-			=> items.Add(new DesignerActionMethodItem(actionList, memberName, displayName ?? memberName, category, description, true));
+			=> items.Add(new MethodItem(actionList, memberName, displayName ?? memberName, category, description));
 
 		protected string GetCategory(string name) => name;
 
@@ -63,6 +63,17 @@ namespace Infragistics.Win.Design
 			object newValue = editor.EditValue(context, context, oldValue);
 			if (!Equals(newValue, oldValue) && !property.IsReadOnly)
 				property.SetValue(this.Component, newValue);
+		}
+
+		// Mono's DesignerActionMethodItem.Invoke throws NotImplementedException; this one calls the list's method as .NET's does.
+		private class MethodItem : DesignerActionMethodItem
+		{
+			private readonly DesignerActionList list;
+
+			public MethodItem(DesignerActionList list, string memberName, string displayName, string category, string description)
+				: base(list, memberName, displayName, category, description, true) { this.list = list; }
+
+			public override void Invoke() => this.list.GetType().GetMethod(this.MemberName).Invoke(this.list, null);
 		}
 
 		// The context and editor service an editor gets when the smart tag opens it.
