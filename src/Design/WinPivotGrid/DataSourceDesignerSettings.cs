@@ -421,6 +421,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
         /// <value>The query string.</value>
         [EditorBrowsable(EditorBrowsableState.Never)]
         [DefaultValue(null)]
+        [Editor(typeof(Infragistics.Win.Design.SqlEditor.QueryStringEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string QueryString { get; set; }
 
         /// <summary>
