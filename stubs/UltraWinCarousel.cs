@@ -119,7 +119,7 @@ namespace Infragistics.Win.UltraWinCarousel
 			return a.Value + (b.Value - a.Value) * (percentage - a.Percentage) / (b.Percentage - a.Percentage);
 		}
 
-		internal string Format() => string.Join(";", this.Select(s => Invariant(s.Percentage) + " " + Invariant(s.Value)));
+		internal string Format() => string.Join(";", this.Select(s => CarouselPath.Invariant(s.Percentage) + " " + CarouselPath.Invariant(s.Value)));
 
 		internal void Parse(string text)
 		{
@@ -127,8 +127,6 @@ namespace Infragistics.Win.UltraWinCarousel
 			foreach (float[] pair in CarouselPath.ParsePairs(text))
 				this.Add(pair[0], pair[1]);
 		}
-
-		internal static string Invariant(float value) => value.ToString("R", CultureInfo.InvariantCulture);
 	}
 
 	public class PathOpacityStopsCollection : PathStopsCollection<PathOpacityStop> { }
@@ -207,7 +205,9 @@ namespace Infragistics.Win.UltraWinCarousel
 			}
 		}
 
-		internal string FormatPoints() => string.Join(";", this.points.Select(p => PathOpacityStopsCollection.Invariant(p.X) + " " + PathOpacityStopsCollection.Invariant(p.Y)));
+		internal string FormatPoints() => string.Join(";", this.points.Select(p => Invariant(p.X) + " " + Invariant(p.Y)));
+
+		internal static string Invariant(float value) => value.ToString("R", CultureInfo.InvariantCulture);
 
 		internal static IEnumerable<float[]> ParsePairs(string text)
 			=> text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray());

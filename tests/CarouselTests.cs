@@ -14,8 +14,11 @@ using Xunit;
 
 namespace Infragistics.Win.Design.Tests
 {
-	public class CarouselTests
+	public class CarouselTests : IDisposable
 	{
+		// Closing the dialog saves its settings in the registry: each test leaves none behind.
+		public void Dispose() => Registry.CurrentUser.DeleteSubKeyTree(CarouselDesignerForm.REG_KEY, false);
+
 		// The dialog for a carousel on a design surface, created as the carousel's designer creates it, and shown.
 		private static CarouselDesignerForm Show(TestHost host, out UltraCarousel carousel)
 		{
@@ -41,8 +44,7 @@ namespace Infragistics.Win.Design.Tests
 			return dropDown.DropDownItems[key];
 		}
 
-		private static string Stops(PathStopsCollection<PathOpacityStop> stops) => string.Join(" ", stops.Select(s => s.Percentage + ":" + s.Value));
-		private static string Stops(PathStopsCollection<PathScalingStop> stops) => string.Join(" ", stops.Select(s => s.Percentage + ":" + s.Value));
+		private static string Stops<T>(PathStopsCollection<T> stops) where T : PathStop, new() => string.Join(" ", stops.Select(s => s.Percentage + ":" + s.Value));
 
 		// Acts on the first open form that matches, once the modal loop that shows it runs.
 		private static void WhenShown(Func<Form, bool> match, Action<Form> act)
@@ -280,7 +282,7 @@ namespace Infragistics.Win.Design.Tests
 					var form = Show(host, out var carousel);
 					Field<IntTextEditor>(form, "txtPathThickness").Value = 5;
 					string asked = null;
-					WhenShown(f => f.Owner == form || f.Text == "Carousel Designer" && f != form, box =>
+					WhenShown(f => f != form && f.Text == "Carousel Designer", box =>
 					{
 						asked = box.Text;
 						box.DialogResult = answer;
@@ -299,7 +301,7 @@ namespace Infragistics.Win.Design.Tests
 		[Fact]
 		public void SizePlaceAndOptionsComeBackFromTheRegistry()
 		{
-			Registry.CurrentUser.DeleteSubKeyTree(CarouselDesignerForm.REG_KEY, false);
+			this.Dispose();
 			using (var host = new TestHost())
 			{
 				using (var form = Show(host, out var carousel))
@@ -319,7 +321,6 @@ namespace Infragistics.Win.Design.Tests
 					Assert.Equal(new Size(120, 80), Preview(form).ItemSize);
 				}
 			}
-			Registry.CurrentUser.DeleteSubKeyTree(CarouselDesignerForm.REG_KEY, false);
 		}
 	}
 }
