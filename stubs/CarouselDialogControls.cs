@@ -140,3 +140,11 @@ namespace Infragistics.Win.UltraWinDock
 	public class AutoHideControl : Control { }
 	public class UnpinnedTabArea : Control { }
 }
+
+namespace Infragistics.Win.UltraWinTree
+{
+	// CarouselDesignerForm names this namespace in a using directive and uses nothing of it.
+	internal static class NamespaceHolder
+	{
+	}
+}

@@ -65,11 +65,6 @@ namespace Infragistics.Win.UltraWinDock
 	public interface IDockingArea { }
 }
 
-namespace Infragistics.Win.UltraWinTabControl
-{
-	public class UltraTabPageControl : Panel { }
-}
-
 namespace Infragistics.Win.Misc
 {
 	public class UltraTile : Panel { }
