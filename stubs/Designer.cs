@@ -22,7 +22,7 @@ namespace Infragistics.Win.Design
 
 		public new T Component => (T)base.Component;
 
-		public IDesigner Designer => (this.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(this.Component);
+		public IDesigner Designer => (this.Component.Site?.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(this.Component);
 
 		protected abstract void CreateActionItems(DesignerActionItemCollection actionItems);
 
