@@ -1367,7 +1367,7 @@ namespace Infragistics.Win.Design.LiveTileView
         /// <param name="e">Event args such as the action that could be taken during the drag operation - a Drop, Cancel, or Continue.</param>
         private void ultraListView_QueryContinueDrag(object sender, QueryContinueDragEventArgs e)
         {
-            if (QueryContinueDragAction.Continue != e.Action)
+            if (DragAction.Continue != e.Action)
             {
                 this.lastMouseDownPoint = null;
 

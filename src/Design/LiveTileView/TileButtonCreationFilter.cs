@@ -415,6 +415,7 @@ namespace Infragistics.Win.Design.LiveTileView
                 this.tile = tile;
 
                 this.PrimaryContext = this.tile;
+                this.ToolTipItem = new TileButtonToolTipItem();
             }
 
             internal void Initialize(TileBase tile)

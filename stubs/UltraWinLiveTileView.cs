@@ -1,0 +1,718 @@
+// Stand-in for the live tile view of the maker's runtime library (Infragistics.Win.UltraWinLiveTileView and
+// below) and for Infragistics.Win.ButtonUIElementBase and DefaultableBoolean, written from the callers in
+// src/. Tiles are laid out in rows per group at the sizes of the current metrics and drawn with their
+// text and image; a click selects a tile, a drag moves it before another; changes of groups, tiles,
+// frames and contents reach the control's PropertyChanged as a PropChangeInfo chain.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Shared;
+using Infragistics.Win.UltraWinLiveTileView.Internal;
+using Infragistics.Win.UltraWinLiveTileView.UIElements;
+
+namespace Infragistics.Win
+{
+	public enum DefaultableBoolean { Default, True, False }
+
+	// The part of an element-hosting control that the live tile view and the list view share: filters,
+	// and the control element kept at the client size.
+	public abstract class FilteredUltraControlBase : UltraControlBase, IUltraControl
+	{
+		[Browsable(false)]
+		public IUIElementCreationFilter CreationFilter { get; set; }
+
+		[Browsable(false)]
+		public IUIElementDrawFilter DrawFilter { get; set; }
+
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			this.UIElement.Rect = this.ClientRectangle;
+			base.OnSizeChanged(e);
+		}
+
+		AppStyling.ComponentRole IUltraControl.ComponentRole => null;
+		IUIElementCursorFilter IUltraControl.CursorFilter => null;
+		Cursor IUltraControl.DefaultCursor => Cursors.Default;
+		void IUltraControl.FireMouseEnterElement(UIElementEventArgs e) { }
+		void IUltraControl.FireMouseLeaveElement(UIElementEventArgs e) { }
+		bool IUltraControl.IsFlatMode => false;
+		ISelectionManager IUltraControl.SelectionManager => null;
+		bool IUltraControl.SupportThemes => false;
+	}
+	public enum UIElementButtonStyle { Default, Borderless }
+
+	public abstract class ButtonUIElementBase : UIElement
+	{
+		protected ButtonUIElementBase(UIElement parent) : base(parent) { }
+
+		public bool IsHotTracked { get; private set; }
+		public virtual UIElementButtonStyle ButtonStyle => UIElementButtonStyle.Default;
+		protected virtual bool IsButtonStyleMouseActive => false;
+
+		protected internal override void OnMouseEnter() => this.SetHotTracked(this.IsButtonStyleMouseActive);
+		protected internal override void OnMouseLeave() => this.SetHotTracked(false);
+
+		private void SetHotTracked(bool value)
+		{
+			this.IsHotTracked = value;
+			this.Control?.Invalidate(this.Rect);
+		}
+	}
+}
+
+namespace Infragistics.Win.UltraWinLiveTileView
+{
+	public enum TileSize { Default, Small, Medium, Wide, Large }
+	public enum ResolutionScale { Scale80Percent, Scale100Percent, Scale140Percent, Scale180Percent }
+	public enum ImageScaling { Default, UseScaleFactor, SnapToPixels }
+
+	public enum TileImageSize
+	{
+		AnyImageSize, B500x984vs2x2picsAnd2x2backgr, MediumImageSize, MediumImageSize16x8Of24x24, MediumImageSizeCustom,
+		MediumWideImageSize24x14_31x31, SliderOnlySmallImageSize16X16, SliderOnlySmallImageSize24x24,
+		SliderOnlySmallImageWithBackgroundSize16X16, SmallImageSize24X24, SmallImageWithBackgroundSize24X24,
+	}
+
+	// A sub-object that passes the changes of the sub-objects it holds on to its listeners.
+	public abstract class TileViewSubObject : SubObjectBase
+	{
+		internal void Attach(SubObjectBase child, bool attach)
+		{
+			if (attach)
+				child.SubObjectPropChanged += this.OnChildChanged;
+			else
+				child.SubObjectPropChanged -= this.OnChildChanged;
+		}
+
+		private void OnChildChanged(PropChangeInfo info) => this.NotifyPropChange(info.PropId, info);
+
+		internal void Changed(object propId) => this.NotifyPropChange(propId);
+	}
+
+	public class SubObjectsCollection<T> : Collection<T> where T : SubObjectBase
+	{
+		private readonly TileViewSubObject owner;
+		private readonly string propId;
+		private readonly Action<T, bool> setOwner;
+
+		internal SubObjectsCollection(TileViewSubObject owner, string propId, Action<T, bool> setOwner)
+		{
+			this.owner = owner;
+			this.propId = propId;
+			this.setOwner = setOwner;
+		}
+
+		protected override void InsertItem(int index, T item)
+		{
+			base.InsertItem(index, item);
+			this.Hook(item, true);
+			this.owner.Changed(this.propId);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			T item = this[index];
+			base.RemoveItem(index);
+			this.Hook(item, false);
+			this.owner.Changed(this.propId);
+		}
+
+		protected override void ClearItems()
+		{
+			T[] items = this.ToArray();
+			base.ClearItems();
+			foreach (T item in items)
+				this.Hook(item, false);
+			this.owner.Changed(this.propId);
+		}
+
+		private void Hook(T item, bool attach)
+		{
+			this.setOwner(item, attach);
+			this.owner.Attach(item, attach);
+		}
+	}
+
+	[Designer("Infragistics.Win.Design.LiveTileView.UltraLiveTileViewDesigner, Infragistics.Win.Design")]
+	public class UltraLiveTileView : FilteredUltraControlBase
+	{
+		private TileAreaUIElement controlElement;
+		private ResolutionScale resolutionScale = ResolutionScale.Scale100Percent;
+		private Color imageTransparentColor = Color.Empty;
+
+		public UltraLiveTileView()
+		{
+			this.Groups = new TileGroupsCollection(this);
+			this.Metrics = new TileViewMetrics(this);
+			this.DragManager = new DragManager(this);
+			this.BackColor = Color.FromArgb(29, 29, 29);
+		}
+
+		protected override ControlUIElementBase ControlUIElement => this.controlElement ?? (this.controlElement = new TileAreaUIElement(this));
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public TileGroupsCollection Groups { get; }
+
+		public TileViewMetrics Metrics { get; }
+
+		[Browsable(false)]
+		public DragManager DragManager { get; }
+
+		[Browsable(false)]
+		public AppearanceManager AppearanceManager { get; } = new AppearanceManager();
+
+		public ResolutionScale ResolutionScale
+		{
+			get => this.resolutionScale;
+			set
+			{
+				this.resolutionScale = value;
+				this.NotifyPropChange("ResolutionScale");
+			}
+		}
+
+		public Color ImageTransparentColor
+		{
+			get => this.imageTransparentColor;
+			set
+			{
+				this.imageTransparentColor = value;
+				this.NotifyPropChange("ImageTransparentColor");
+			}
+		}
+
+		internal void OnGroupChanged(PropChangeInfo info) => this.NotifyPropChange("Groups", info);
+
+		protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+		{
+			this.UIElement.DirtyChildElements();
+			this.Invalidate();
+			base.OnPropertyChanged(e);
+		}
+
+		// Selects the tile alone.
+		internal void SelectTile(TileBase selected)
+		{
+			foreach (TileGroup group in this.Groups)
+				foreach (TileBase tile in group.Tiles)
+					tile.State = tile == selected ? TileState.IsSelected : TileState.None;
+		}
+	}
+
+	// The groups hand their changes to the control.
+	public class TileGroupsCollection : Collection<TileGroup>
+	{
+		private readonly UltraLiveTileView control;
+
+		internal TileGroupsCollection(UltraLiveTileView control) { this.control = control; }
+
+		public TileGroup Add()
+		{
+			TileGroup group = new TileGroup();
+			this.Add(group);
+			return group;
+		}
+
+		protected override void InsertItem(int index, TileGroup item)
+		{
+			base.InsertItem(index, item);
+			item.Control = this.control;
+			item.SubObjectPropChanged += this.control.OnGroupChanged;
+			this.control.OnGroupChanged(null);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			this[index].SubObjectPropChanged -= this.control.OnGroupChanged;
+			this[index].Control = null;
+			base.RemoveItem(index);
+			this.control.OnGroupChanged(null);
+		}
+
+		protected override void ClearItems()
+		{
+			while (this.Count > 0)
+				this.RemoveItem(this.Count - 1);
+		}
+	}
+
+	public class TileGroup : TileViewSubObject
+	{
+		public TileGroup() { this.Tiles = new SubObjectsCollection<TileBase>(this, "Tiles", (tile, add) => tile.Group = add ? this : null); }
+
+		[Browsable(false)]
+		public UltraLiveTileView Control { get; internal set; }
+
+		public string Text { get; set; }
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public SubObjectsCollection<TileBase> Tiles { get; }
+
+		public override string ToString() => this.Text ?? "TileGroup";
+	}
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class TileViewMetrics
+	{
+		private readonly UltraLiveTileView control;
+		private readonly ResolutionIndependentMetrics[] metrics = new ResolutionIndependentMetrics[4];
+
+		internal TileViewMetrics(UltraLiveTileView control) { this.control = control; }
+
+		public ResolutionIndependentMetrics this[ResolutionScale scale]
+			=> this.metrics[(int)scale] ?? (this.metrics[(int)scale] = new ResolutionIndependentMetrics(TileViewUtilities.GetScaleFactor(scale)));
+
+		public ResolutionIndependentMetrics Current => this[this.control.ResolutionScale];
+
+		public override string ToString() => string.Empty;
+	}
+
+	// Tile sizes and spacing at one resolution scale; 100% gives 70, 150, 310 x 150 and 310 pixels.
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class ResolutionIndependentMetrics
+	{
+		internal ResolutionIndependentMetrics(float factor)
+		{
+			int S(int value) => (int)Math.Round(value * factor);
+			this.TileSizeSmall = new Size(S(70), S(70));
+			this.TileSizeMedium = new Size(S(150), S(150));
+			this.TileSizeWide = new Size(S(310), S(150));
+			this.TileSizeLarge = new Size(S(310), S(310));
+			this.TileSpacing = S(10);
+		}
+
+		public Size TileSizeSmall { get; set; }
+		public Size TileSizeMedium { get; set; }
+		public Size TileSizeWide { get; set; }
+		public Size TileSizeLarge { get; set; }
+		public int TileSpacing { get; set; }
+
+		internal Size GetTileSize(TileSize size)
+			=> size == TileSize.Small ? this.TileSizeSmall : size == TileSize.Wide ? this.TileSizeWide : size == TileSize.Large ? this.TileSizeLarge : this.TileSizeMedium;
+
+		public override string ToString() => string.Empty;
+	}
+
+	public static class TileViewUtilities
+	{
+		internal static float GetScaleFactor(ResolutionScale scale)
+			=> scale == ResolutionScale.Scale80Percent ? 0.8f : scale == ResolutionScale.Scale140Percent ? 1.4f : scale == ResolutionScale.Scale180Percent ? 1.8f : 1f;
+	}
+
+	[Flags]
+	public enum UIStates { Default = 0, Selected = 1 }
+
+	public class AppearanceManager
+	{
+		public static class Colors
+		{
+			public static Color TileBackColor { get; } = Color.FromArgb(0, 114, 198);
+			public static Color TileForeColor { get; } = Color.White;
+			public static Color TileBorderColorSelected { get; } = Color.FromArgb(255, 200, 0);
+			public static Color TileBorderColorHotTracking { get; } = Color.FromArgb(120, 120, 120);
+		}
+
+		// Fills the requested colours that are still unset with the tile defaults.
+		public void ResolveTileAppearance(ref AppearanceData appearance, ref AppearancePropFlags flags, TileBase tile, LiveTileContentBase content, UIStates state)
+		{
+			if ((flags & AppearancePropFlags.BackColor) != 0 && appearance.BackColor.IsEmpty)
+				appearance.BackColor = Colors.TileBackColor;
+			if ((flags & AppearancePropFlags.ForeColor) != 0 && appearance.ForeColor.IsEmpty)
+				appearance.ForeColor = Colors.TileForeColor;
+			flags &= ~(AppearancePropFlags.BackColor | AppearancePropFlags.ForeColor);
+		}
+	}
+
+	#region Tiles
+
+	public abstract class TileBase : TileViewSubObject, IStateProvider
+	{
+		private TileSize currentSize;
+		private TileState state;
+
+		[Browsable(false)]
+		public TileGroup Group { get; internal set; }
+
+		[Browsable(false)]
+		public UltraLiveTileView Control => this.Group?.Control;
+
+		public TileSize CurrentSize
+		{
+			get => this.currentSize;
+			set
+			{
+				this.currentSize = value;
+				this.Changed("CurrentSize");
+			}
+		}
+
+		[Browsable(false)]
+		public TileSize CurrentSizeResolved => this.currentSize == TileSize.Default ? TileSize.Medium : this.currentSize;
+
+		[Browsable(false)]
+		public TileState State
+		{
+			get => this.state;
+			internal set
+			{
+				if (value == this.state)
+					return;
+				this.state = value;
+				this.Changed("State");
+			}
+		}
+
+		public TileImage SmallImage { get; } = new TileImage();
+
+		TileState IStateProvider.State => this.state;
+
+		void IStateProvider.ResolveAppearance(TileState state, ref AppearanceData appearance, ref AppearancePropFlags flags)
+			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, null, (state & TileState.IsSelected) != 0 ? UIStates.Selected : UIStates.Default);
+
+		// The image and text the tile shows at its current size, when it shows no content.
+		internal virtual TileImage GetImage() => this.SmallImage;
+		internal virtual string GetText() => null;
+
+		public override string ToString() => this.GetType().Name + " (" + this.CurrentSizeResolved + ")";
+	}
+
+	public class StaticTile : TileBase
+	{
+		public StaticTileDefaultView DefaultView { get; } = new StaticTileDefaultView();
+
+		internal override TileImage GetImage() => this.CurrentSizeResolved == TileSize.Small && this.SmallImage.AllResolutions.Image != null ? this.SmallImage : this.DefaultView.Image;
+		internal override string GetText() => this.CurrentSizeResolved == TileSize.Small ? null : this.DefaultView.Text;
+		public override string ToString() => base.ToString() + (string.IsNullOrEmpty(this.DefaultView.Text) ? "" : ": " + this.DefaultView.Text);
+	}
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class StaticTileDefaultView
+	{
+		public string Text { get; set; }
+		public TileImage Image { get; } = new TileImage();
+		public override string ToString() => this.Text ?? string.Empty;
+	}
+
+	public class LiveTile : TileBase
+	{
+		public LiveTile() { this.DefaultView = new LiveTileDefaultView(this); }
+
+		public LiveTileDefaultView DefaultView { get; }
+
+		// The content of the first frame for the current size.
+		internal LiveTileContentBase CurrentContent
+		{
+			get
+			{
+				switch (this.CurrentSizeResolved)
+				{
+					case TileSize.Medium: return this.DefaultView.MediumFrames.FirstOrDefault()?.Content;
+					case TileSize.Wide: return this.DefaultView.WideFrames.FirstOrDefault()?.Content;
+					case TileSize.Large: return this.DefaultView.LargeFrames.FirstOrDefault()?.Content;
+				}
+				return null;
+			}
+		}
+	}
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class LiveTileDefaultView
+	{
+		internal LiveTileDefaultView(LiveTile tile)
+		{
+			this.MediumFrames = new LiveTileFramesCollection<LiveTileFrameMedium>(tile, "MediumFrames");
+			this.WideFrames = new LiveTileFramesCollection<LiveTileFrameWide>(tile, "WideFrames");
+			this.LargeFrames = new LiveTileFramesCollection<LiveTileFrameLarge>(tile, "LargeFrames");
+		}
+
+		public LiveTileFramesCollection<LiveTileFrameMedium> MediumFrames { get; }
+		public LiveTileFramesCollection<LiveTileFrameWide> WideFrames { get; }
+		public LiveTileFramesCollection<LiveTileFrameLarge> LargeFrames { get; }
+		public override string ToString() => string.Empty;
+	}
+
+	public class LiveTileFramesCollection<T> : SubObjectsCollection<T> where T : LiveTileFrameBase, new()
+	{
+		internal LiveTileFramesCollection(LiveTile tile, string propId) : base(tile, propId, (frame, add) => frame.Tile = add ? tile : null) { }
+
+		public T Add()
+		{
+			T frame = new T();
+			this.Add(frame);
+			return frame;
+		}
+	}
+
+	public abstract class LiveTileFrameBase : TileViewSubObject
+	{
+		private LiveTileContentBase content;
+
+		[Browsable(false)]
+		public LiveTile Tile { get; internal set; }
+
+		internal LiveTileContentBase ContentBase
+		{
+			get => this.content;
+			set
+			{
+				if (this.content != null)
+					this.Attach(this.content, false);
+				this.content = value;
+				if (value != null)
+					this.Attach(value, true);
+				this.Changed("Content");
+			}
+		}
+	}
+
+	public class LiveTileFrameMedium : LiveTileFrameBase
+	{
+		public LiveTileMediumContentBase Content { get => (LiveTileMediumContentBase)this.ContentBase; set => this.ContentBase = value; }
+	}
+
+	public class LiveTileFrameWide : LiveTileFrameBase
+	{
+		public LiveTileWideContentBase Content { get => (LiveTileWideContentBase)this.ContentBase; set => this.ContentBase = value; }
+	}
+
+	public class LiveTileFrameLarge : LiveTileFrameBase
+	{
+		public LiveTileLargeContentBase Content { get => (LiveTileLargeContentBase)this.ContentBase; set => this.ContentBase = value; }
+	}
+
+	// A content's image fields are its public properties of type LiveTileTemplateImage.
+	public abstract class LiveTileContentBase : TileViewSubObject
+	{
+		private PropertyInfo[] ImageFields => this.GetType().GetProperties().Where(p => p.PropertyType == typeof(LiveTileTemplateImage)).ToArray();
+
+		public int ImageFieldCount => this.ImageFields.Length;
+
+		public LiveTileTemplateImage GetImageField(int index) => (LiveTileTemplateImage)this.ImageFields[index].GetValue(this);
+	}
+
+	public abstract class LiveTileMediumContentBase : LiveTileContentBase { }
+	public abstract class LiveTileWideContentBase : LiveTileContentBase { }
+	public abstract class LiveTileLargeContentBase : LiveTileContentBase { }
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class TileImage
+	{
+		public ScaledImage AllResolutions { get; } = new ScaledImage();
+		public ScaledImage Scale80Percent { get; } = new ScaledImage();
+		public ScaledImage Scale100Percent { get; } = new ScaledImage();
+		public ScaledImage Scale140Percent { get; } = new ScaledImage();
+		public ScaledImage Scale180Percent { get; } = new ScaledImage();
+		public ImageScaling Scaling { get; set; }
+		public int Alpha { get; set; } = 255;
+
+		internal Image Resolve(ResolutionScale scale)
+		{
+			ScaledImage scaled = scale == ResolutionScale.Scale80Percent ? this.Scale80Percent : scale == ResolutionScale.Scale140Percent ? this.Scale140Percent
+				: scale == ResolutionScale.Scale180Percent ? this.Scale180Percent : this.Scale100Percent;
+			return scaled.Image ?? this.AllResolutions.Image;
+		}
+
+		public override string ToString() => this.AllResolutions.Image == null ? string.Empty : "(Image)";
+	}
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class ScaledImage
+	{
+		public Image Image { get; set; }
+		public override string ToString() => this.Image == null ? string.Empty : "(Image)";
+	}
+
+	public class LiveTileTemplateImage : TileImage
+	{
+		public LiveTileTemplateImage(TileImageSize templateImageSize) { this.TemplateImageSize = templateImageSize; }
+		public TileImageSize TemplateImageSize { get; }
+	}
+
+	#endregion
+}
+
+namespace Infragistics.Win.UltraWinLiveTileView.Internal
+{
+	// Follows a tile pressed with the left button; past the drag size it drags, and on release moves the
+	// tile before the one under the pointer.
+	public class DragManager
+	{
+		private readonly UltraLiveTileView control;
+		private TileBase tile;
+		private Point start;
+		private bool dragging;
+
+		internal DragManager(UltraLiveTileView control) { this.control = control; }
+
+		public bool IsDragging() => this.dragging;
+
+		internal void OnMouseDown(TileBase tile, Point point)
+		{
+			this.tile = tile;
+			this.start = point;
+		}
+
+		internal void OnMouseMove(Point point)
+		{
+			Size drag = SystemInformation.DragSize;
+			if (this.tile == null || this.dragging || (Math.Abs(point.X - this.start.X) <= drag.Width && Math.Abs(point.Y - this.start.Y) <= drag.Height))
+				return;
+			this.dragging = true;
+			this.control.UIElement.DirtyChildElements();
+		}
+
+		internal void OnMouseUp(Point point)
+		{
+			TileBase target = this.dragging ? this.control.UIElement.ElementFromPoint(point)?.GetContext(typeof(TileBase)) as TileBase : null;
+			TileBase tile = this.tile;
+			this.tile = null;
+			this.dragging = false;
+			if (target != null && target != tile)
+			{
+				tile.Group.Tiles.Remove(tile);
+				target.Group.Tiles.Insert(target.Group.Tiles.IndexOf(target), tile);
+			}
+			this.control.UIElement.DirtyChildElements();
+		}
+	}
+}
+
+namespace Infragistics.Win.UltraWinLiveTileView.UIElements
+{
+	[Flags]
+	public enum TileState { None = 0, IsSelected = 1 }
+
+	public interface IStateProvider
+	{
+		TileState State { get; }
+		void ResolveAppearance(TileState state, ref AppearanceData appearance, ref AppearancePropFlags flags);
+	}
+
+	// The control's element: lays the tiles of each group out in rows that wrap at its width.
+	public class TileAreaUIElement : ControlUIElementBase
+	{
+		public TileAreaUIElement(UltraLiveTileView control) : base(control, control) { }
+
+		protected override void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
+			=> appearance.BackColor = this.Control.BackColor;
+
+		protected override void PositionChildElements()
+		{
+			this.childElementsCollection = new UIElementsCollection();
+			UltraLiveTileView control = (UltraLiveTileView)this.Control;
+			ResolutionIndependentMetrics metrics = control.Metrics.Current;
+			int spacing = metrics.TileSpacing, thickness = StateDepictionUIElement.GetThickness(control);
+			int x = spacing, y = spacing, rowHeight = 0;
+			foreach (TileGroup group in control.Groups)
+			{
+				foreach (TileBase tile in group.Tiles)
+				{
+					Size size = metrics.GetTileSize(tile.CurrentSizeResolved);
+					if (x > spacing && x + size.Width + spacing > this.Rect.Width)
+					{
+						x = spacing;
+						y += rowHeight + spacing;
+						rowHeight = 0;
+					}
+					Rectangle rect = new Rectangle(this.Rect.X + x, this.Rect.Y + y, size.Width, size.Height);
+					this.ChildElements.Add(new StateDepictionUIElement(this, tile) { Rect = Rectangle.Inflate(rect, thickness, thickness) });
+					this.ChildElements.Add(new TileUIElement(this, tile) { Rect = rect });
+					x += size.Width + spacing;
+					rowHeight = Math.Max(rowHeight, size.Height);
+				}
+				if (rowHeight > 0)
+				{
+					x = spacing;
+					y += rowHeight + spacing * 3;
+					rowHeight = 0;
+				}
+			}
+		}
+	}
+
+	// The frame round a tile that shows its state: filled in the selection colour when it is selected.
+	public class StateDepictionUIElement : UIElement
+	{
+		public StateDepictionUIElement(UIElement parent, TileBase tile) : base(parent) { this.PrimaryContext = tile; }
+
+		public static int GetThickness(UltraLiveTileView control)
+			=> (int)Math.Ceiling(3 * TileViewUtilities.GetScaleFactor(control?.ResolutionScale ?? ResolutionScale.Scale100Percent));
+
+		protected override void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
+		{
+			if ((((TileBase)this.PrimaryContext).State & TileState.IsSelected) != 0)
+				appearance.BackColor = AppearanceManager.Colors.TileBorderColorSelected;
+		}
+	}
+
+	public class TileUIElement : UIElement
+	{
+		public TileUIElement(UIElement parent, TileBase tile) : base(parent) { this.PrimaryContext = tile; }
+
+		public TileBase Tile => (TileBase)this.PrimaryContext;
+
+		protected override void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
+			=> ((IStateProvider)this.Tile).ResolveAppearance(this.Tile.State, ref appearance, ref requestedProps);
+
+		// Draws the tile's image (scaled by the resolution scale where it asks so, shrunk to fit) and its
+		// text at the bottom left.
+		protected override void DrawForeground(ref UIElementDrawParams drawParams)
+		{
+			UltraLiveTileView control = this.Tile.Control;
+			ResolutionScale scale = control?.ResolutionScale ?? ResolutionScale.Scale100Percent;
+			TileImage tileImage = this.Tile.GetImage();
+			Image image = tileImage?.Resolve(scale);
+			Rectangle rect = this.Rect;
+			if (image != null)
+			{
+				float factor = tileImage.Scaling == ImageScaling.UseScaleFactor ? TileViewUtilities.GetScaleFactor(scale) : 1f;
+				factor = Math.Min(factor, Math.Min((float)rect.Width / image.Width, (float)rect.Height / image.Height));
+				Rectangle imageRect = new Rectangle(0, 0, (int)(image.Width * factor), (int)(image.Height * factor));
+				DrawUtility.AdjustHAlign(HAlign.Center, ref imageRect, rect);
+				DrawUtility.AdjustVAlign(VAlign.Middle, ref imageRect, rect);
+				using (ImageAttributes attributes = new ImageAttributes())
+				{
+					Color transparent = control?.ImageTransparentColor ?? Color.Empty;
+					if (!transparent.IsEmpty)
+						attributes.SetColorKey(transparent, transparent);
+					drawParams.Graphics.DrawImage(image, imageRect, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
+				}
+			}
+			string text = this.Tile.GetText();
+			if (!string.IsNullOrEmpty(text))
+			{
+				Font font = control?.Font ?? System.Windows.Forms.Control.DefaultFont;
+				Rectangle textRect = new Rectangle(rect.X + 6, rect.Bottom - font.Height - 6, rect.Width - 12, font.Height);
+				TextRenderer.DrawText(drawParams.Graphics, text, font, textRect, drawParams.AppearanceData.ForeColor, TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
+			}
+		}
+
+		protected internal override bool OnMouseDown(MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement)
+		{
+			UltraLiveTileView control = this.Tile.Control;
+			if (e.Button != MouseButtons.Left || control == null)
+				return false;
+			control.SelectTile(this.Tile);
+			control.DragManager.OnMouseDown(this.Tile, e.Location);
+			captureMouseForElement = this;
+			return true;
+		}
+
+		protected internal override bool OnMouseMove(MouseEventArgs e)
+		{
+			this.Tile.Control?.DragManager.OnMouseMove(e.Location);
+			return true;
+		}
+
+		protected internal override bool OnMouseUp(MouseEventArgs e)
+		{
+			this.Tile.Control?.DragManager.OnMouseUp(e.Location);
+			return true;
+		}
+	}
+}
