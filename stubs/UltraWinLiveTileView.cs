@@ -133,7 +133,10 @@ namespace Infragistics.Win.UltraWinLiveTileView
 
 		private void Hook(T item, bool attach)
 		{
-			this.setOwner(item, attach);
+			if (this.setOwner == null)
+				(item as LiveTileContentElementBase).Collection = attach ? this : null;
+			else
+				this.setOwner(item, attach);
 			this.owner.Attach(item, attach);
 		}
 	}
@@ -300,12 +303,36 @@ namespace Infragistics.Win.UltraWinLiveTileView
 
 	public static class TileViewUtilities
 	{
+		public static float GetLuminance(Color color) => (0.299f * color.R + 0.587f * color.G + 0.114f * color.B) / 255f;
+
 		internal static float GetScaleFactor(ResolutionScale scale)
 			=> scale == ResolutionScale.Scale80Percent ? 0.8f : scale == ResolutionScale.Scale140Percent ? 1.4f : scale == ResolutionScale.Scale180Percent ? 1.8f : 1f;
 	}
 
 	[Flags]
 	public enum UIStates { Default = 0, Selected = 1 }
+
+	public enum State { Default, HotTracked }
+
+	// An appearance per state; a state's appearance is serialized when it sets anything.
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public abstract class AppearanceSetBase
+	{
+		private readonly System.Collections.Generic.Dictionary<State, AppearanceBase> appearances = new System.Collections.Generic.Dictionary<State, AppearanceBase>();
+
+		public AppearanceBase this[State state] => this.appearances.TryGetValue(state, out AppearanceBase appearance) ? appearance : (this.appearances[state] = new Appearance());
+
+		public AppearanceBase Default => this[State.Default];
+
+		public bool ShouldSerialize(State state)
+			=> this.appearances.TryGetValue(state, out AppearanceBase a) && (!a.BackColor.IsEmpty || !a.ForeColor.IsEmpty || a.Image != null);
+
+		public override string ToString() => string.Empty;
+	}
+
+	public class ContentAppearanceSet : AppearanceSetBase
+	{
+	}
 
 	public class AppearanceManager
 	{
@@ -317,9 +344,11 @@ namespace Infragistics.Win.UltraWinLiveTileView
 			public static Color TileBorderColorHotTracking { get; } = Color.FromArgb(120, 120, 120);
 		}
 
-		// Fills the requested colours that are still unset with the tile defaults.
+		// Merges the content's appearance, then fills the requested colours that are still unset with the tile defaults.
 		public void ResolveTileAppearance(ref AppearanceData appearance, ref AppearancePropFlags flags, TileBase tile, LiveTileContentBase content, UIStates state)
 		{
+			if (content != null && content.Appearance.ShouldSerialize(State.Default))
+				content.Appearance[State.Default].MergeData(ref appearance, ref flags);
 			if ((flags & AppearancePropFlags.BackColor) != 0 && appearance.BackColor.IsEmpty)
 				appearance.BackColor = Colors.TileBackColor;
 			if ((flags & AppearancePropFlags.ForeColor) != 0 && appearance.ForeColor.IsEmpty)
@@ -372,7 +401,7 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		TileState IStateProvider.State => this.state;
 
 		void IStateProvider.ResolveAppearance(TileState state, ref AppearanceData appearance, ref AppearancePropFlags flags)
-			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, null, (state & TileState.IsSelected) != 0 ? UIStates.Selected : UIStates.Default);
+			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, (this as LiveTile)?.CurrentContent, (state & TileState.IsSelected) != 0 ? UIStates.Selected : UIStates.Default);
 
 		// The image and text the tile shows at its current size, when it shows no content.
 		internal virtual TileImage GetImage() => this.SmallImage;
@@ -403,6 +432,8 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		public LiveTile() { this.DefaultView = new LiveTileDefaultView(this); }
 
 		public LiveTileDefaultView DefaultView { get; }
+
+		internal override TileImage GetImage() => this.CurrentContent == null ? this.SmallImage : null;
 
 		// The content of the first frame for the current size.
 		internal LiveTileContentBase CurrentContent
@@ -463,8 +494,7 @@ namespace Infragistics.Win.UltraWinLiveTileView
 				if (this.content != null)
 					this.Attach(this.content, false);
 				this.content = value;
-				if (value != null)
-					this.Attach(value, true);
+				value?.Initialize(this);
 				this.Changed("Content");
 			}
 		}
@@ -485,9 +515,68 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		public LiveTileLargeContentBase Content { get => (LiveTileLargeContentBase)this.ContentBase; set => this.ContentBase = value; }
 	}
 
-	// A content's image fields are its public properties of type LiveTileTemplateImage.
-	public abstract class LiveTileContentBase : TileViewSubObject
+	public interface ITileContent
 	{
+		TileBase Tile { get; }
+	}
+
+	public interface ICustomTileContent
+	{
+		ContentDesignerMetrics DesignMetrics { get; }
+		LiveTileContentBase ClonedFrom { get; }
+		object Clone();
+		void InitializeFrom(LiveTileContentBase source);
+	}
+
+	public class ContentDesignerMetrics
+	{
+		public ResolutionScale ResolutionScale { get; set; }
+		public Size TileSizeSmall { get; set; }
+		public int TileSpacing { get; set; }
+	}
+
+	// A content's image fields are its public properties of type LiveTileTemplateImage. The members of
+	// ICustomTileContent work on the elements of custom content (CustomElements).
+	public abstract class LiveTileContentBase : TileViewSubObject, ITileContent
+	{
+		[Browsable(false)]
+		public object Owner { get; private set; }
+
+		[Browsable(false)]
+		public TileBase Tile => (this.Owner as LiveTileFrameBase)?.Tile;
+
+		public AppearanceSetBase Appearance { get; } = new ContentAppearanceSet();
+
+		[Browsable(false)]
+		public ContentDesignerMetrics DesignMetrics { get; } = new ContentDesignerMetrics();
+
+		[Browsable(false)]
+		public LiveTileContentBase ClonedFrom { get; private set; }
+
+		internal virtual LiveTileContentElementsCollection CustomElements => null;
+
+		// Passes the content's changes to its owner (a frame).
+		public void Initialize(object owner)
+		{
+			this.Owner = owner;
+			(owner as TileViewSubObject)?.Attach(this, true);
+		}
+
+		public object Clone()
+		{
+			LiveTileContentBase copy = (LiveTileContentBase)Activator.CreateInstance(this.GetType());
+			copy.InitializeFrom(this);
+			copy.ClonedFrom = this;
+			return copy;
+		}
+
+		public void InitializeFrom(LiveTileContentBase source)
+		{
+			this.CustomElements.Clear();
+			foreach (LiveTileContentElementBase element in source.CustomElements)
+				this.CustomElements.Add(element.Clone());
+		}
+
 		private PropertyInfo[] ImageFields => this.GetType().GetProperties().Where(p => p.PropertyType == typeof(LiveTileTemplateImage)).ToArray();
 
 		public int ImageFieldCount => this.ImageFields.Length;
@@ -498,6 +587,98 @@ namespace Infragistics.Win.UltraWinLiveTileView
 	public abstract class LiveTileMediumContentBase : LiveTileContentBase { }
 	public abstract class LiveTileWideContentBase : LiveTileContentBase { }
 	public abstract class LiveTileLargeContentBase : LiveTileContentBase { }
+
+	public class LiveTileMediumCustomContent : LiveTileMediumContentBase, ICustomTileContent
+	{
+		public LiveTileMediumCustomContent() { this.Elements = new LiveTileContentElementsCollection(this); }
+		public LiveTileContentElementsCollection Elements { get; }
+		internal override LiveTileContentElementsCollection CustomElements => this.Elements;
+	}
+
+	public class LiveTileWideCustomContent : LiveTileWideContentBase, ICustomTileContent
+	{
+		public LiveTileWideCustomContent() { this.Elements = new LiveTileContentElementsCollection(this); }
+		public LiveTileContentElementsCollection Elements { get; }
+		internal override LiveTileContentElementsCollection CustomElements => this.Elements;
+	}
+
+	public class LiveTileLargeCustomContent : LiveTileLargeContentBase, ICustomTileContent
+	{
+		public LiveTileLargeCustomContent() { this.Elements = new LiveTileContentElementsCollection(this); }
+		public LiveTileContentElementsCollection Elements { get; }
+		internal override LiveTileContentElementsCollection CustomElements => this.Elements;
+	}
+
+	public class LiveTileContentElementsCollection : SubObjectsCollection<LiveTileContentElementBase>
+	{
+		internal LiveTileContentElementsCollection(LiveTileContentBase content) : base(content, "Elements", null) { }
+	}
+
+	public abstract class LiveTileContentElementBase : TileViewSubObject
+	{
+		private Point location;
+		private Size size;
+
+		protected LiveTileContentElementBase(Size size) { this.size = size; }
+
+		[Browsable(false)]
+		public object Collection { get; internal set; }
+
+		public Point Location { get => this.location; set { this.location = value; this.Changed("Location"); } }
+		public Size Size { get => this.size; set { this.size = value; this.Changed("Size"); } }
+
+		internal abstract LiveTileContentElementBase Clone();
+
+		protected void InitializeFrom(LiveTileContentElementBase source)
+		{
+			this.location = source.location;
+			this.size = source.size;
+		}
+	}
+
+	public class LiveTileContentTextElement : LiveTileContentElementBase
+	{
+		private string text;
+
+		public LiveTileContentTextElement() : base(new Size(100, 20)) { }
+
+		public string Text { get => this.text; set { this.text = value; this.Changed("Text"); } }
+
+		public void InitializeFrom(LiveTileContentTextElement source)
+		{
+			base.InitializeFrom(source);
+			this.text = source.text;
+		}
+
+		internal override LiveTileContentElementBase Clone()
+		{
+			LiveTileContentTextElement copy = new LiveTileContentTextElement();
+			copy.InitializeFrom(this);
+			return copy;
+		}
+	}
+
+	public class LiveTileContentImageElement : LiveTileContentElementBase
+	{
+		private Image image;
+
+		public LiveTileContentImageElement() : base(new Size(40, 40)) { }
+
+		public Image Image { get => this.image; set { this.image = value; this.Changed("Image"); } }
+
+		public void InitializeFrom(LiveTileContentImageElement source)
+		{
+			base.InitializeFrom(source);
+			this.image = source.image;
+		}
+
+		internal override LiveTileContentElementBase Clone()
+		{
+			LiveTileContentImageElement copy = new LiveTileContentImageElement();
+			copy.InitializeFrom(this);
+			return copy;
+		}
+	}
 
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class TileImage
@@ -656,6 +837,18 @@ namespace Infragistics.Win.UltraWinLiveTileView.UIElements
 
 		public TileBase Tile => (TileBase)this.PrimaryContext;
 
+		// Custom content shows its elements at their locations in the tile.
+		protected override void PositionChildElements()
+		{
+			this.childElementsCollection = new UIElementsCollection();
+			LiveTileContentElementsCollection elements = (this.Tile as LiveTile)?.CurrentContent?.CustomElements;
+			foreach (LiveTileContentElementBase element in elements ?? Enumerable.Empty<LiveTileContentElementBase>())
+			{
+				Rectangle rect = new Rectangle(this.Rect.Location + (Size)element.Location, element.Size);
+				this.ChildElements.Add(element is LiveTileContentTextElement text ? new TileTextUIElement(this, text) { Rect = rect } : (UIElement)new TileImageUIElement(this, (LiveTileContentImageElement)element) { Rect = rect });
+			}
+		}
+
 		protected override void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
 			=> ((IStateProvider)this.Tile).ResolveAppearance(this.Tile.State, ref appearance, ref requestedProps);
 
@@ -713,6 +906,26 @@ namespace Infragistics.Win.UltraWinLiveTileView.UIElements
 		{
 			this.Tile.Control?.DragManager.OnMouseUp(e.Location);
 			return true;
+		}
+	}
+
+	public class TileTextUIElement : UIElement
+	{
+		public TileTextUIElement(UIElement parent, LiveTileContentTextElement element) : base(parent) { this.PrimaryContext = element; }
+
+		protected override void DrawForeground(ref UIElementDrawParams drawParams)
+			=> TextRenderer.DrawText(drawParams.Graphics, ((LiveTileContentTextElement)this.PrimaryContext).Text, this.Control.Font, this.Rect, AppearanceManager.Colors.TileForeColor, TextFormatFlags.Left | TextFormatFlags.WordBreak | TextFormatFlags.EndEllipsis);
+	}
+
+	public class TileImageUIElement : UIElement
+	{
+		public TileImageUIElement(UIElement parent, LiveTileContentImageElement element) : base(parent) { this.PrimaryContext = element; }
+
+		protected override void DrawImage(ref UIElementDrawParams drawParams)
+		{
+			Image image = ((LiveTileContentImageElement)this.PrimaryContext).Image;
+			if (image != null)
+				drawParams.Graphics.DrawImage(image, this.Rect);
 		}
 	}
 }
