@@ -22,6 +22,9 @@ namespace Infragistics.Win.Design
 
 		public new T Component => (T)base.Component;
 
+		// Mono's DesignerActionList.GetService answers null; the services are the component's site's.
+		public new object GetService(Type serviceType) => this.Component?.Site?.GetService(serviceType);
+
 		public IDesigner Designer => (this.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(this.Component);
 
 		protected abstract void CreateActionItems(DesignerActionItemCollection actionItems);

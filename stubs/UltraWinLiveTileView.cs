@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -196,6 +197,40 @@ namespace Infragistics.Win.UltraWinLiveTileView
 			this.UIElement.DirtyChildElements();
 			this.Invalidate();
 			base.OnPropertyChanged(e);
+		}
+
+		// Writes the scale, transparent colour and groups with their tiles; loading replaces them.
+		public void SaveAsBinary(Stream stream)
+		{
+			BinaryWriter writer = new BinaryWriter(stream);
+			writer.Write((int)this.resolutionScale);
+			writer.Write(this.imageTransparentColor.IsEmpty ? 0 : this.imageTransparentColor.ToArgb());
+			writer.Write(this.Groups.Count);
+			foreach (TileGroup group in this.Groups)
+			{
+				writer.Write(group.Text ?? string.Empty);
+				writer.Write(group.Tiles.Count);
+				foreach (TileBase tile in group.Tiles)
+					tile.Save(writer);
+			}
+			writer.Flush();
+		}
+
+		public void LoadFromBinary(Stream stream)
+		{
+			BinaryReader reader = new BinaryReader(stream);
+			this.ResolutionScale = (ResolutionScale)reader.ReadInt32();
+			int color = reader.ReadInt32();
+			this.ImageTransparentColor = color == 0 ? Color.Empty : Color.FromArgb(color);
+			this.Groups.Clear();
+			for (int groups = reader.ReadInt32(); groups > 0; groups--)
+			{
+				TileGroup group = this.Groups.Add();
+				group.Text = reader.ReadString();
+				group.Text = group.Text.Length == 0 ? null : group.Text;
+				for (int tiles = reader.ReadInt32(); tiles > 0; tiles--)
+					group.Tiles.Add(TileBase.Load(reader));
+			}
 		}
 
 		// Selects the tile alone.
@@ -403,6 +438,48 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		void IStateProvider.ResolveAppearance(TileState state, ref AppearanceData appearance, ref AppearancePropFlags flags)
 			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, (this as LiveTile)?.CurrentContent, (state & TileState.IsSelected) != 0 ? UIStates.Selected : UIStates.Default);
 
+		public TileBase Clone()
+		{
+			MemoryStream stream = new MemoryStream();
+			this.Save(new BinaryWriter(stream));
+			stream.Position = 0;
+			return Load(new BinaryReader(stream));
+		}
+
+		internal void Save(BinaryWriter writer)
+		{
+			writer.Write(this.GetType().AssemblyQualifiedName);
+			writer.Write((int)this.currentSize);
+			WriteImage(writer, this.SmallImage.AllResolutions.Image);
+			this.SaveCore(writer);
+		}
+
+		internal static TileBase Load(BinaryReader reader)
+		{
+			TileBase tile = (TileBase)Activator.CreateInstance(Type.GetType(reader.ReadString()));
+			tile.currentSize = (TileSize)reader.ReadInt32();
+			tile.SmallImage.AllResolutions.Image = ReadImage(reader);
+			tile.LoadCore(reader);
+			return tile;
+		}
+
+		internal virtual void SaveCore(BinaryWriter writer) { }
+		internal virtual void LoadCore(BinaryReader reader) { }
+
+		internal static void WriteImage(BinaryWriter writer, Image image)
+		{
+			MemoryStream stream = new MemoryStream();
+			image?.Save(stream, ImageFormat.Png);
+			writer.Write((int)stream.Length);
+			writer.Write(stream.ToArray());
+		}
+
+		internal static Image ReadImage(BinaryReader reader)
+		{
+			byte[] bytes = reader.ReadBytes(reader.ReadInt32());
+			return bytes.Length == 0 ? null : new Bitmap(new MemoryStream(bytes));
+		}
+
 		// The image and text the tile shows at its current size, when it shows no content.
 		internal virtual TileImage GetImage() => this.SmallImage;
 		internal virtual string GetText() => null;
@@ -416,6 +493,20 @@ namespace Infragistics.Win.UltraWinLiveTileView
 
 		internal override TileImage GetImage() => this.CurrentSizeResolved == TileSize.Small && this.SmallImage.AllResolutions.Image != null ? this.SmallImage : this.DefaultView.Image;
 		internal override string GetText() => this.CurrentSizeResolved == TileSize.Small ? null : this.DefaultView.Text;
+
+		internal override void SaveCore(BinaryWriter writer)
+		{
+			writer.Write(this.DefaultView.Text ?? string.Empty);
+			WriteImage(writer, this.DefaultView.Image.AllResolutions.Image);
+			writer.Write((int)this.DefaultView.Image.Scaling);
+		}
+
+		internal override void LoadCore(BinaryReader reader)
+		{
+			this.DefaultView.Text = reader.ReadString();
+			this.DefaultView.Image.AllResolutions.Image = ReadImage(reader);
+			this.DefaultView.Image.Scaling = (ImageScaling)reader.ReadInt32();
+		}
 		public override string ToString() => base.ToString() + (string.IsNullOrEmpty(this.DefaultView.Text) ? "" : ": " + this.DefaultView.Text);
 	}
 
@@ -434,6 +525,43 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		public LiveTileDefaultView DefaultView { get; }
 
 		internal override TileImage GetImage() => this.CurrentContent == null ? this.SmallImage : null;
+
+		// Each frame: its content's type (empty for none) and the content's elements.
+		internal override void SaveCore(BinaryWriter writer)
+		{
+			foreach (LiveTileFrameBase[] frames in this.Frames)
+			{
+				writer.Write(frames.Length);
+				foreach (LiveTileFrameBase frame in frames)
+				{
+					LiveTileContentBase content = frame.ContentBase;
+					writer.Write(content?.GetType().AssemblyQualifiedName ?? string.Empty);
+					LiveTileContentElementsCollection elements = content?.CustomElements;
+					writer.Write(elements?.Count ?? 0);
+					foreach (LiveTileContentElementBase element in elements ?? Enumerable.Empty<LiveTileContentElementBase>())
+						element.Save(writer);
+				}
+			}
+		}
+
+		internal override void LoadCore(BinaryReader reader)
+		{
+			Func<LiveTileFrameBase>[] adds = { this.DefaultView.MediumFrames.Add, this.DefaultView.WideFrames.Add, this.DefaultView.LargeFrames.Add };
+			foreach (Func<LiveTileFrameBase> add in adds)
+			{
+				for (int frames = reader.ReadInt32(); frames > 0; frames--)
+				{
+					LiveTileFrameBase frame = add();
+					string type = reader.ReadString();
+					LiveTileContentBase content = type.Length == 0 ? null : (LiveTileContentBase)Activator.CreateInstance(Type.GetType(type));
+					for (int elements = reader.ReadInt32(); elements > 0; elements--)
+						content.CustomElements.Add(LiveTileContentElementBase.Load(reader));
+					frame.ContentBase = content;
+				}
+			}
+		}
+
+		private LiveTileFrameBase[][] Frames => new[] { this.DefaultView.MediumFrames.ToArray<LiveTileFrameBase>(), this.DefaultView.WideFrames.ToArray<LiveTileFrameBase>(), this.DefaultView.LargeFrames.ToArray<LiveTileFrameBase>() };
 
 		// The content of the first frame for the current size.
 		internal LiveTileContentBase CurrentContent
@@ -628,6 +756,31 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		public Size Size { get => this.size; set { this.size = value; this.Changed("Size"); } }
 
 		internal abstract LiveTileContentElementBase Clone();
+
+		internal void Save(BinaryWriter writer)
+		{
+			writer.Write(this is LiveTileContentTextElement);
+			writer.Write(this.location.X);
+			writer.Write(this.location.Y);
+			writer.Write(this.size.Width);
+			writer.Write(this.size.Height);
+			if (this is LiveTileContentTextElement text)
+				writer.Write(text.Text ?? string.Empty);
+			else
+				TileBase.WriteImage(writer, ((LiveTileContentImageElement)this).Image);
+		}
+
+		internal static LiveTileContentElementBase Load(BinaryReader reader)
+		{
+			LiveTileContentElementBase element = reader.ReadBoolean() ? new LiveTileContentTextElement() : (LiveTileContentElementBase)new LiveTileContentImageElement();
+			element.location = new Point(reader.ReadInt32(), reader.ReadInt32());
+			element.size = new Size(reader.ReadInt32(), reader.ReadInt32());
+			if (element is LiveTileContentTextElement text)
+				text.Text = reader.ReadString();
+			else
+				((LiveTileContentImageElement)element).Image = TileBase.ReadImage(reader);
+			return element;
+		}
 
 		protected void InitializeFrom(LiveTileContentElementBase source)
 		{
