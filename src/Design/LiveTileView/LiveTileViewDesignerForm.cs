@@ -63,6 +63,7 @@ namespace Infragistics.Win.Design.LiveTileView
             this.templatePicker.Width = this.templatePicker.PreferredWidth;
             this.templatePicker.TileTemplateDoubleClick += new TemplatePickerUserControl.TileTemplateDoubleClickHandler(this.templatePicker_TileTemplateDoubleClick);
             this.Controls.Add(this.templatePicker);
+            this.Controls.SetChildIndex(this.templatePicker, 2);
 
             this.controlPropertyGrid.SelectedObject = new UltraLiveTileViewProxy(this.ultraLiveTileView1);
         }
@@ -380,11 +381,11 @@ namespace Infragistics.Win.Design.LiveTileView
             //
             // pnlBottom
             //
+            this.pnlBottom.Size = new Size(1000, 40);
             this.pnlBottom.Controls.Add(this.btnOk);
             this.pnlBottom.Controls.Add(this.btnCancel);
             this.pnlBottom.Controls.Add(this.btnApply);
             this.pnlBottom.Dock = DockStyle.Bottom;
-            this.pnlBottom.Height = 40;
             //
             // btnOk, btnCancel, btnApply
             //
