@@ -22,7 +22,10 @@ namespace Infragistics.Win.Design
 
 		public new T Component => (T)base.Component;
 
-		public IDesigner Designer => (this.Component.Site?.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(this.Component);
+		// Mono's DesignerActionList.GetService answers null; the services are the component's site's.
+		public new object GetService(Type serviceType) => this.Component?.Site?.GetService(serviceType);
+
+		public IDesigner Designer => (this.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(this.Component);
 
 		protected abstract void CreateActionItems(DesignerActionItemCollection actionItems);
 
