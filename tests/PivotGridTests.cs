@@ -15,37 +15,10 @@ namespace Infragistics.Win.Design.Tests
 {
 	public class PivotGridTests
 	{
-		// The editor service a property grid gives: shows the dialog, and drives it once it is shown.
-		private sealed class EditorService : IServiceProvider, IWindowsFormsEditorService
-		{
-			private readonly Action<ComboBox, PropertyGrid, Form> drive;
-
-			public EditorService(Action<ComboBox, PropertyGrid, Form> drive) => this.drive = drive;
-
-			public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
-
-			public DialogResult ShowDialog(Form dialog)
-			{
-				Exception error = null;
-				dialog.Shown += (s, e) =>
-				{
-					try { this.drive(dialog.Controls.OfType<ComboBox>().Single(), dialog.Controls.OfType<PropertyGrid>().Single(), dialog); }
-					catch (Exception ex) { error = ex; dialog.Close(); }
-				};
-				DialogResult result = dialog.ShowDialog();
-				if (error != null)
-					throw error;
-				return result;
-			}
-
-			public void DropDownControl(Control control) { }
-			public void CloseDropDown() { }
-		}
-
 		private static object Edit(UltraPivotGrid grid, Action<ComboBox, PropertyGrid, Form> drive)
 		{
 			var editor = (UITypeEditor)TypeDescriptor.GetProperties(grid)["DataSource"].GetEditor(typeof(UITypeEditor));
-			return editor.EditValue(null, new EditorService(drive), grid.DataSource);
+			return editor.EditValue(null, new EditorService(form => drive(form.Controls.OfType<ComboBox>().Single(), form.Controls.OfType<PropertyGrid>().Single(), form)), grid.DataSource);
 		}
 
 		[Fact]

@@ -20,36 +20,9 @@ namespace Infragistics.Win.Design.Tests
 
 	public class SqlEditorTests
 	{
-		// The editor service a property grid gives: shows the dialog, and drives its SqlEditor once it is shown.
-		private sealed class EditorService : IServiceProvider, IWindowsFormsEditorService
-		{
-			private readonly Action<SqlEditor> drive;
-
-			public EditorService(Action<SqlEditor> drive) => this.drive = drive;
-
-			public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
-
-			public DialogResult ShowDialog(Form dialog)
-			{
-				Exception error = null;
-				dialog.Shown += (s, e) =>
-				{
-					try { this.drive(dialog.Controls.OfType<SqlEditor>().Single()); }
-					catch (Exception ex) { error = ex; dialog.Close(); }
-				};
-				DialogResult result = dialog.ShowDialog();
-				if (error != null)
-					throw error;
-				return result;
-			}
-
-			public void DropDownControl(Control control) { }
-			public void CloseDropDown() { }
-		}
-
 		private static object Edit(object value, Action<SqlEditor> drive)
 			=> ((UITypeEditor)TypeDescriptor.GetProperties(typeof(FlatDataSourceDesignerSettings))["QueryString"].GetEditor(typeof(UITypeEditor)))
-				.EditValue(null, new EditorService(drive), value);
+				.EditValue(null, new EditorService(form => drive(form.Controls.OfType<SqlEditor>().Single())), value);
 
 		// Typing as the message loop delivers it: characters as WM_CHAR, keys as WM_KEYDOWN after the dialog's preprocessing.
 		private static void Type(Control control, string text)
