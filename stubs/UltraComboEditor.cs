@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	public enum DropDownStyle { Default, DropDown, DropDownList }
+	public enum DropDownStyle { DropDown, DropDownList }
 
 	public class ValueListItem
 	{
@@ -29,12 +29,6 @@ namespace Infragistics.Win
 		{
 			base.InsertItem(index, item);
 			this.list.Insert(index, item);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			base.RemoveItem(index);
-			this.list.RemoveAt(index);
 		}
 
 		protected override void ClearItems()

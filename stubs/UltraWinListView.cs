@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinListView
 {
-	public enum SelectionType { Default, None, Single, Extended }
+	public enum SelectionType { Default, Single }
 
 	public delegate void ItemDoubleClickEventHandler(object sender, ItemDoubleClickEventArgs e);
 

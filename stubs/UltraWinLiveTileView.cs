@@ -344,29 +344,21 @@ namespace Infragistics.Win.UltraWinLiveTileView
 			=> scale == ResolutionScale.Scale80Percent ? 0.8f : scale == ResolutionScale.Scale140Percent ? 1.4f : scale == ResolutionScale.Scale180Percent ? 1.8f : 1f;
 	}
 
-	[Flags]
-	public enum UIStates { Default = 0, Selected = 1 }
+	public enum UIStates { Default }
 
-	public enum State { Default, HotTracked }
+	public enum State { Default }
 
-	// An appearance per state; a state's appearance is serialized when it sets anything.
+	// The appearance of the one state; it is serialized when it sets anything.
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public abstract class AppearanceSetBase
+	public class AppearanceSetBase
 	{
-		private readonly System.Collections.Generic.Dictionary<State, AppearanceBase> appearances = new System.Collections.Generic.Dictionary<State, AppearanceBase>();
+		private readonly AppearanceBase appearance = new Appearance();
 
-		public AppearanceBase this[State state] => this.appearances.TryGetValue(state, out AppearanceBase appearance) ? appearance : (this.appearances[state] = new Appearance());
+		public AppearanceBase this[State state] => this.appearance;
 
-		public AppearanceBase Default => this[State.Default];
-
-		public bool ShouldSerialize(State state)
-			=> this.appearances.TryGetValue(state, out AppearanceBase a) && (!a.BackColor.IsEmpty || !a.ForeColor.IsEmpty || a.Image != null);
+		public bool ShouldSerialize(State state) => !this.appearance.BackColor.IsEmpty || !this.appearance.ForeColor.IsEmpty || this.appearance.Image != null;
 
 		public override string ToString() => string.Empty;
-	}
-
-	public class ContentAppearanceSet : AppearanceSetBase
-	{
 	}
 
 	public class AppearanceManager
@@ -433,10 +425,8 @@ namespace Infragistics.Win.UltraWinLiveTileView
 
 		public TileImage SmallImage { get; } = new TileImage();
 
-		TileState IStateProvider.State => this.state;
-
 		void IStateProvider.ResolveAppearance(TileState state, ref AppearanceData appearance, ref AppearancePropFlags flags)
-			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, (this as LiveTile)?.CurrentContent, (state & TileState.IsSelected) != 0 ? UIStates.Selected : UIStates.Default);
+			=> (this.Control?.AppearanceManager ?? new AppearanceManager()).ResolveTileAppearance(ref appearance, ref flags, this, (this as LiveTile)?.CurrentContent, UIStates.Default);
 
 		public TileBase Clone()
 		{
@@ -643,10 +633,7 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		public LiveTileLargeContentBase Content { get => (LiveTileLargeContentBase)this.ContentBase; set => this.ContentBase = value; }
 	}
 
-	public interface ITileContent
-	{
-		TileBase Tile { get; }
-	}
+	public interface ITileContent { }
 
 	public interface ICustomTileContent
 	{
@@ -673,7 +660,7 @@ namespace Infragistics.Win.UltraWinLiveTileView
 		[Browsable(false)]
 		public TileBase Tile => (this.Owner as LiveTileFrameBase)?.Tile;
 
-		public AppearanceSetBase Appearance { get; } = new ContentAppearanceSet();
+		public AppearanceSetBase Appearance { get; } = new AppearanceSetBase();
 
 		[Browsable(false)]
 		public ContentDesignerMetrics DesignMetrics { get; } = new ContentDesignerMetrics();

@@ -22,7 +22,6 @@ namespace Infragistics.Win.Design.LiveTileView
         #region Members
 
         private UltraLiveTileView liveTileViewBeingDesigned;
-        private UltraLiveTileViewDesigner liveTileViewDesigner;
         private TileButtonCreationFilter tileButtonCreationFilter;
         private LiveTile editedTile;
 
@@ -46,7 +45,6 @@ namespace Infragistics.Win.Design.LiveTileView
         internal LiveTileViewDesignerForm(UltraLiveTileView ultraLiveTileView, UltraLiveTileViewDesigner designer)
         {
             this.liveTileViewBeingDesigned = ultraLiveTileView;
-            this.liveTileViewDesigner = designer;
 
             this.InitializeComponent();
 
