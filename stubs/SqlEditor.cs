@@ -15,15 +15,12 @@ namespace Infragistics.Designers.SqlEditor
 
 	public class SqlEditorTextChangedEventArgs : EventArgs
 	{
-		public SqlEditorTextChangedEventArgs(string text) { this.Text = text; }
-		public string Text { get; }
+		public SqlEditorTextChangedEventArgs(string text) { }
 	}
 
 	public class SqlEditorKeyDownEventArgs : EventArgs
 	{
-		public SqlEditorKeyDownEventArgs(int keyValue, int modifiers) { this.KeyValue = keyValue; this.Modifiers = modifiers; }
-		public int KeyValue { get; }
-		public int Modifiers { get; }
+		public SqlEditorKeyDownEventArgs(int keyValue, int modifiers) { }
 		public bool Handled { get; set; }
 	}
 
@@ -92,9 +89,8 @@ namespace Infragistics.Designers.SqlEditor
 
 	public class TSqlParserToken
 	{
-		public TSqlParserToken(TSqlTokenType tokenType, int offset, string text) { this.TokenType = tokenType; this.Offset = offset; this.Text = text; }
+		public TSqlParserToken(TSqlTokenType tokenType, int offset, string text) { this.TokenType = tokenType; this.Text = text; }
 		public TSqlTokenType TokenType { get; }
-		public int Offset { get; }
 		public string Text { get; }
 	}
 
@@ -106,20 +102,14 @@ namespace Infragistics.Designers.SqlEditor
 
 	public class TSqlParseError
 	{
-		public TSqlParseError(int offset, int line, int column, string message) { this.Offset = offset; this.Line = line; this.Column = column; this.Message = message; }
+		public TSqlParseError(int offset, int line, int column, string message) { this.Offset = offset; }
 		public int Offset { get; }
-		public int Line { get; }
-		public int Column { get; }
-		public string Message { get; }
 	}
 
 	public class ParseError
 	{
-		public ParseError(TSqlParseError error) { this.Offset = error.Offset; this.Line = error.Line; this.Column = error.Column; this.Message = error.Message; }
+		public ParseError(TSqlParseError error) { this.Offset = error.Offset; }
 		public int Offset { get; }
-		public int Line { get; }
-		public int Column { get; }
-		public string Message { get; }
 	}
 
 	public class ParseToken

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 namespace Infragistics.Win
@@ -168,9 +167,6 @@ namespace Infragistics.Win
 				Element = this,
 				Graphics = graphics,
 				AppearanceData = appearance,
-				ElementDrawingRect = this.rect,
-				InvalidRectangle = invalidRectangle,
-				AlphaBlendMode = alphaBlendMode,
 			};
 			IUIElementDrawFilter filter = this.ControlElement?.UltraControl?.DrawFilter;
 			DrawPhase phases = filter != null ? filter.GetPhasesToFilter(ref drawParams) : DrawPhase.None;
@@ -198,13 +194,10 @@ namespace Infragistics.Win
 		protected virtual void DrawBackColor(ref UIElementDrawParams drawParams)
 		{
 			AppearanceData a = drawParams.AppearanceData;
-			if (a.BackColor.IsEmpty || a.BackColorAlpha == Alpha.Transparent || this.rect.Width <= 0 || this.rect.Height <= 0)
+			if (a.BackColor.IsEmpty)
 				return;
-			int alpha = a.BackColorAlpha == Alpha.UseAlphaLevel && drawParams.AlphaBlendMode != AlphaBlendMode.Disabled ? a.AlphaLevel : 255;
-			Color color1 = Color.FromArgb(alpha * a.BackColor.A / 255, a.BackColor);
-			Color color2 = a.BackColor2.IsEmpty ? color1 : Color.FromArgb(alpha * a.BackColor2.A / 255, a.BackColor2);
-			bool gradient = a.BackGradientStyle == GradientStyle.Vertical || a.BackGradientStyle == GradientStyle.Horizontal;
-			using (Brush brush = gradient ? new LinearGradientBrush(this.rect, color1, color2, a.BackGradientStyle == GradientStyle.Vertical ? 90f : 0f) : (Brush)new SolidBrush(color1))
+			int alpha = a.BackColorAlpha == Alpha.UseAlphaLevel ? a.AlphaLevel : 255;
+			using (Brush brush = new SolidBrush(Color.FromArgb(alpha * a.BackColor.A / 255, a.BackColor)))
 				drawParams.Graphics.FillRectangle(brush, this.rect);
 		}
 
@@ -230,9 +223,8 @@ namespace Infragistics.Win
 						if ((sides & Border3DSide.Bottom) != 0) drawParams.Graphics.DrawLine(pen, r.Left, r.Bottom - 1, r.Right - 1, r.Bottom - 1);
 					}
 					break;
-				case UIElementBorderStyle.Inset:
 				case UIElementBorderStyle.Raised:
-					ControlPaint.DrawBorder3D(drawParams.Graphics, r, this.BorderStyle == UIElementBorderStyle.Inset ? Border3DStyle.Sunken : Border3DStyle.Raised, sides);
+					ControlPaint.DrawBorder3D(drawParams.Graphics, r, Border3DStyle.Raised, sides);
 					break;
 			}
 		}
@@ -299,8 +291,6 @@ namespace Infragistics.Win
 
 	public class UIElementEventArgs : EventArgs
 	{
-		public UIElementEventArgs(UIElement element) { this.Element = element; }
-		public UIElement Element { get; }
 	}
 
 	public interface IUIElementCreationFilter
@@ -327,8 +317,7 @@ namespace Infragistics.Win
 
 	public class ToolTipInfo
 	{
-		public ToolTipInfo(Point location) { this.Location = location; }
-		public Point Location { get; }
+		public ToolTipInfo(Point location) { }
 		public ToolTipDisplayStyle DisplayStyle { get; set; }
 		public string ToolTipText { get; set; }
 	}
@@ -338,9 +327,6 @@ namespace Infragistics.Win
 		public AppearanceData AppearanceData;
 		public UIElement Element { get; set; }
 		public Graphics Graphics { get; set; }
-		public Rectangle ElementDrawingRect { get; set; }
-		public Rectangle InvalidRectangle { get; set; }
-		public AlphaBlendMode AlphaBlendMode { get; set; }
 	}
 
 	[Flags]
@@ -361,7 +347,6 @@ namespace Infragistics.Win
 	public struct AppearanceData
 	{
 		public Color BackColor { get; set; }
-		public Color BackColor2 { get; set; }
 		public GradientStyle BackGradientStyle { get; set; }
 		public Alpha BackColorAlpha { get; set; }
 		public int AlphaLevel { get; set; }
@@ -375,8 +360,6 @@ namespace Infragistics.Win
 	public enum AppearancePropFlags
 	{
 		BackColor = 1,
-		BackColor2 = 2,
-		BackGradientStyle = 4,
 		BackColorAlpha = 8,
 		AlphaLevel = 16,
 		ForeColor = 32,
@@ -394,10 +377,10 @@ namespace Infragistics.Win
 		public int Bottom { get; set; }
 	}
 
-	public enum UIElementBorderStyle { Default, None, Solid, Inset, Raised }
-	public enum GradientStyle { Default, None, Vertical, Horizontal }
-	public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
-	public enum AlphaBlendMode { Disabled, Standard }
-	public enum HAlign { Default, Left, Center, Right }
-	public enum VAlign { Default, Top, Middle, Bottom }
+	public enum UIElementBorderStyle { None, Solid, Raised }
+	public enum GradientStyle { None, Vertical }
+	public enum Alpha { Opaque, UseAlphaLevel }
+	public enum AlphaBlendMode { Standard }
+	public enum HAlign { Center }
+	public enum VAlign { Top, Middle, Bottom }
 }

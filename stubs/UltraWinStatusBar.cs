@@ -8,7 +8,7 @@ using Infragistics.Shared;
 
 namespace Infragistics.Win.UltraWinStatusBar
 {
-	public enum ViewStyle { Standard, Office2007, VisualStudio2005 }
+	public enum ViewStyle { Standard, Office2007 }
 
 	public enum StatusBarPropertyIds { Panels, ProcessingKey }
 

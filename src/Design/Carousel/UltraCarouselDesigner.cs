@@ -1,12 +1,10 @@
 #region Using directives
 
 using System;
-using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms.Design;
 
 using Infragistics.Shared;
-using Infragistics.Win;
 using Infragistics.Win.UltraWinCarousel;
 
 #endregion // Using directives
