@@ -42,6 +42,7 @@ namespace Infragistics.Win.DataVisualization
 		private readonly SeriesViewer owner;
 		internal ChartCollection(SeriesViewer owner) { this.owner = owner; }
 		protected override void InsertItem(int index, T item) { base.InsertItem(index, item); this.Own(item, this.owner); }
+		protected override void SetItem(int index, T item) { this.Own(this[index], null); base.SetItem(index, item); this.Own(item, this.owner); }
 		protected override void RemoveItem(int index) { this.Own(this[index], null); base.RemoveItem(index); }
 		protected override void ClearItems() { foreach (T item in this) this.Own(item, null); base.ClearItems(); }
 		private void Own(T item, SeriesViewer viewer)
@@ -70,6 +71,9 @@ namespace Infragistics.Win.DataVisualization
 
 		[Editor("Infragistics.Win.DataVisualization.Design.AxisEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
 		public Axis CrossingAxis { get; set; }
+
+		[Editor("Infragistics.Win.DataVisualization.Design.BrushEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
+		public Brush Stroke { get; set; }
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[Editor("Infragistics.Win.DataVisualization.BrushCollectionEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
@@ -105,12 +109,18 @@ namespace Infragistics.Win.DataVisualization
 	{
 		[Editor("Infragistics.Win.DataVisualization.Design.AxisEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
 		public NumericXAxis XAxis { get; set; }
+
+		[Editor("Infragistics.Win.DataVisualization.Design.AxisEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
+		public NumericYAxis YAxis { get; set; }
 	}
 
 	public class ColumnSeries : Series
 	{
 		[Editor("Infragistics.Win.DataVisualization.Design.AxisEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
 		public CategoryXAxis XAxis { get; set; }
+
+		[Editor("Infragistics.Win.DataVisualization.Design.AxisEditor, Infragistics.Win.Design", typeof(UITypeEditor))]
+		public NumericYAxis YAxis { get; set; }
 	}
 
 	public abstract class Brush
