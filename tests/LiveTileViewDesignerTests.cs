@@ -102,7 +102,7 @@ namespace Infragistics.Win.Design.Tests
 					ClickButton(preview, tiles[2], TileButtonType.Delete);
 					Assert.Equal(new[] { "LiveTile (Medium)", "StaticTile (Medium)", "LiveTile (Small)" }, tiles.Select(t => t.ToString()));
 
-					// The picker lists no content under the stand-ins; its double-click gives the tile the content picked.
+					// The content picker's double-click gives the tile the content picked.
 					var small = (LiveTile)tiles[2];
 					WhenShown(f => f.Controls.OfType<Picker>().Any(), f => TestHost.Call(form, "contentPicker_TileTemplateDoubleClick", f.Controls[0],
 						new Picker.TileTemplateInfoEventArgs(new Picker.TileTemplateTypeEntry(typeof(LiveTileWideCustomContent), null, TileSize.Wide))));
@@ -143,6 +143,80 @@ namespace Infragistics.Win.Design.Tests
 					Field<Button>(form, "btnCancel").PerformClick();
 				}
 				Assert.Equal(3, view.Groups[0].Tiles.Count);
+			}
+		}
+
+		[Fact]
+		public void PickerListsTheCustomContentTemplatesWhoseTilesOpenTheContentEditor()
+		{
+			using (var host = new TestHost())
+			{
+				var view = host.Create<UltraLiveTileView>();
+				using (var form = new LiveTileViewDesignerForm(view, (UltraLiveTileViewDesigner)host.Designer(view)))
+				{
+					form.Show();
+					var picker = Field<Picker>(form, "templatePicker");
+					Assert.Equal(new[] { typeof(LiveTileMediumCustomContent), typeof(LiveTileWideCustomContent), typeof(LiveTileLargeCustomContent) },
+						new[] { "ulvMedium", "ulvWide", "ulvLarge" }.Select(name => ((Picker.TileTemplateTypeEntry)Field<UltraListView>(picker, name).Items.Cast<UltraListViewItem>().Single().Tag).Type));
+
+					var medium = Field<UltraListView>(picker, "ulvMedium");
+					Mouse(medium, "OnMouseDoubleClick", Center(Element<UltraListViewItemUIElement>(medium)));
+					var preview = Field<UltraLiveTileView>(form, "ultraLiveTileView1");
+					var tile = (LiveTile)preview.Groups[0].Tiles.Single();
+					Assert.IsType<LiveTileMediumCustomContent>(tile.DefaultView.MediumFrames.Single().Content);
+
+					bool opened = false;
+					WhenShown(f => f.Controls.OfType<CustomContentEditor>().Any(), f => { opened = true; f.Close(); });
+					ClickButton(preview, tile, TileButtonType.Edit);
+					Assert.True(opened);
+				}
+			}
+		}
+
+		[Fact]
+		public void ContentDialogAddsElementsEditsTheActiveOneAndOkKeepsWhatCancelReverts()
+		{
+			using (var host = new TestHost())
+			{
+				var view = host.Create<UltraLiveTileView>();
+				CustomContentEditorTests.Content(view);
+				using (var form = new LiveTileViewDesignerForm(view, (UltraLiveTileViewDesigner)host.Designer(view)))
+				{
+					form.Show();
+					var preview = Field<UltraLiveTileView>(form, "ultraLiveTileView1");
+					var live = (LiveTile)preview.Groups[0].Tiles[0];
+					string gridPos = null;
+					foreach (var button in new[] { "OK", "Cancel" })
+					{
+						WhenShown(f => f.Controls.OfType<CustomContentEditor>().Any(), f =>
+						{
+							var editor = f.Controls.OfType<CustomContentEditor>().Single();
+							var grid = f.Controls.OfType<PropertyGrid>().Single();
+							f.Controls.OfType<Button>().Single(b => b.Text == "Add Text").PerformClick();
+							var text = (LiveTileContentTextElement)grid.SelectedObject;
+							Assert.Same(editor.ActiveElement, text);
+							TypeDescriptor.GetProperties(text)["Text"].SetValue(text, "Hi");
+							f.Controls.OfType<Button>().Single(b => b.Text == "Add Image").PerformClick();
+							Assert.IsType<LiveTileContentImageElement>(grid.SelectedObject);
+
+							// A text at (0, 0) under the image's (0, 0) to (40, 40): activate it, then drag its selector.
+							foreach (var method in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown" })
+								Mouse(editor, method, new Point(65, 7));
+							Mouse(editor, "OnMouseMove", new Point(89, 23));
+							Mouse(editor, "OnMouseUp", new Point(89, 23));
+							Assert.Same(text, grid.SelectedObject);
+							gridPos = f.Controls.OfType<Label>().Single().Text;
+							f.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+						});
+						ClickButton(preview, live, TileButtonType.Edit);
+					}
+					Assert.Equal("Grid position: 10, 2", gridPos);
+					Field<Button>(form, "btnOk").PerformClick();
+				}
+
+				var elements = ((LiveTileMediumCustomContent)((LiveTile)view.Groups[0].Tiles[0]).DefaultView.MediumFrames[0].Content).Elements;
+				Assert.Equal(new[] { "Hello 8, 8", " 40, 48", "Hi 24, 16", " 0, 0" },
+					elements.Select(e => (e as LiveTileContentTextElement)?.Text + " " + e.Location.X + ", " + e.Location.Y));
 			}
 		}
 	}

@@ -185,23 +185,42 @@ namespace Infragistics.Win.Design.LiveTileView
                 editor.Size = new Size(tileSize.Width + edge, tileSize.Height + edge);
                 editor.Initialize(content);
 
+                // The active element's properties beside the canvas, and the pointer's grid position below it.
+                PropertyGrid elementGrid = new PropertyGrid() { Location = new Point(editor.Right + 10, 10), Size = new Size(250, Math.Max(editor.Height, 250)), ToolbarVisible = false, HelpVisible = false };
+                Label gridPos = new Label() { Location = new Point(10, editor.Bottom + 10), AutoSize = true };
+                editor.ActiveElementChanged += (sender, e) => elementGrid.SelectedObject = e.Element;
+                editor.ContentModified += (sender, e) => elementGrid.Refresh();
+                editor.GridPosChanged += (sender, e) => gridPos.Text = string.Format(Shared.SR.GetString("LiveTileDesigner_ContentEditor_GridPos"), e.GridLocation.X, e.GridLocation.Y);
+
+                Button addText = new Button() { Text = Shared.SR.GetString("LiveTileDesigner_ContentEditor_AddText"), Location = new Point(10, gridPos.Bottom + 10) };
+                Button addImage = new Button() { Text = Shared.SR.GetString("LiveTileDesigner_ContentEditor_AddImage") };
+                addText.Click += (sender, e) => this.AddElement(editor, new LiveTileContentTextElement());
+                addImage.Click += (sender, e) => this.AddElement(editor, new LiveTileContentImageElement());
+                addImage.Location = new Point(addText.Right + 10, addText.Top);
+
                 Button ok = new Button() { Text = Shared.SR.GetString("LiveTileDesigner_OK"), DialogResult = DialogResult.OK };
                 Button cancel = new Button() { Text = Shared.SR.GetString("LiveTileDesigner_Cancel"), DialogResult = DialogResult.Cancel };
-                ok.Location = new Point(10, editor.Bottom + 10);
+                ok.Location = new Point(10, Math.Max(addText.Bottom, elementGrid.Bottom) + 10);
                 cancel.Location = new Point(ok.Right + 10, ok.Top);
 
                 dialog.Text = Shared.SR.GetString("LiveTileDesigner_ContentEditor_Title");
-                dialog.ClientSize = new Size(Math.Max(editor.Right, cancel.Right) + 10, ok.Bottom + 10);
+                dialog.ClientSize = new Size(elementGrid.Right + 10, ok.Bottom + 10);
                 dialog.StartPosition = FormStartPosition.CenterParent;
                 dialog.AcceptButton = ok;
                 dialog.CancelButton = cancel;
-                dialog.Controls.AddRange(new Control[] { editor, ok, cancel });
+                dialog.Controls.AddRange(new Control[] { editor, elementGrid, gridPos, addText, addImage, ok, cancel });
 
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                     ((ICustomTileContent)content).InitializeFrom(editor.LiveTileContent);
                 else
                     editor.RevertContentChanges();
             }
+        }
+
+        private void AddElement(CustomContentEditor editor, LiveTileContentElementBase element)
+        {
+            editor.Elements.Add(element);
+            editor.ActiveElement = element;
         }
 
         private LiveTileContentBase GetContent(LiveTile tile)

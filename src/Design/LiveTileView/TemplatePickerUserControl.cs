@@ -581,7 +581,7 @@ namespace Infragistics.Win.Design.LiveTileView
                     assembly.FullName.Contains("PublicKeyToken=b03f5f7f11d50a3a"))
                     continue;
                 
-                if (!ReferencesIGAssembly(assembly))
+                if (!ReferencesIGAssembly(assembly) && assembly != typeof(LiveTileContentBase).Assembly)
                     continue;
 
                 if (this.IGAssemblyLiveTileViewAssembly(assembly) == false)
