@@ -40,7 +40,7 @@ namespace Infragistics.Win.FormattedLinkLabel
 		public Color Color { get; }
 	}
 
-	// The markup: spans, each with an optional colour style; &lt; &gt; and &edsp; (a space) in their text.
+	// The markup: spans, each with an optional colour style; &lt; &gt; &amp; and &edsp; (a space) in their text.
 	public class ParsedFormattedTextValue
 	{
 		private static readonly Regex Markup = new Regex("<span(?: style=\"color:(?<color>#[0-9A-Fa-f]{6})\")?>|</span>|(?<text>[^<]+|<)");
@@ -51,7 +51,7 @@ namespace Infragistics.Win.FormattedLinkLabel
 			foreach (Match match in Markup.Matches(value))
 			{
 				if (match.Groups["text"].Success)
-					this.Runs.Add(new FormattedTextRun(match.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&edsp;", " "), color));
+					this.Runs.Add(new FormattedTextRun(match.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&edsp;", " ").Replace("&amp;", "&"), color));
 				else
 					color = match.Groups["color"].Success ? ColorTranslator.FromHtml(match.Groups["color"].Value) : Color.Empty;
 			}
@@ -219,7 +219,7 @@ namespace Infragistics.Win.FormattedLinkLabel
 		bool IUltraControl.SupportThemes => false;
 	}
 
-	// Lays the runs out left to right, wrapping between runs, and puts the caret after the character before it.
+	// Lays the runs out left to right, wrapping between runs and after a line break, and puts the caret after the character before it.
 	public class FormattedTextEditorUIElement : ControlUIElementBase
 	{
 		internal static readonly StringFormat Format = new StringFormat(StringFormat.GenericTypographic) { FormatFlags = StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap };
@@ -249,6 +249,8 @@ namespace Infragistics.Win.FormattedLinkLabel
 					if (caret >= start && caret <= start + run.Text.Length)
 						caretRect.Location = new Point(at.X + Measure(graphics, run.Text.Substring(0, caret - start), font), at.Y);
 					at.X += width;
+					if (run.Text.EndsWith("\n"))
+						at = new Point(inside.X, at.Y + font.Height);
 					start += run.Text.Length;
 				}
 			}

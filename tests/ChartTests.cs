@@ -80,6 +80,11 @@ namespace Infragistics.Win.Design.Tests
 			Assert.Same(x1, Edit(series, "XAxis", list => { ((ListBox)list).SelectedIndex = 0; Key(list, Keys.Return); }));
 			Assert.Same(x1, series.XAxis);
 
+			// A drop-down closed without a choice keeps the value, whatever was picked the time before.
+			series.XAxis = x2;
+			Assert.Same(x2, Edit(series, "XAxis", list => { }));
+			series.XAxis = x1;
+
 			Assert.Same(x1, Edit(series, "XAxis", list => { ((ListBox)list).SelectedIndex = 1; Key(list, Keys.Escape); }));
 			Assert.Same(x1, series.XAxis);
 		}

@@ -69,8 +69,17 @@ namespace Infragistics.Win.Design.Tests
 			DataSourceDesignerSettings.ParseConnectionString("data source = http://srv/olap ; user name=\"u\"; password=\"p\"; provider=\"MSOLAP.4\";", out url, out username, out password, out version);
 			Assert.Equal(("http://srv/olap", "u", "p", 4), (url, username, password, version));
 
+			DataSourceDesignerSettings.ParseConnectionString("Data Source=\"http://srv/olap\"; User Name=\"u\"; Password=\"p\"; Provider=\"MSOLAP.4\"", out url, out username, out password, out version);
+			Assert.Equal(("http://srv/olap", "u", "p", 4), (url, username, password, version));
+
+			DataSourceDesignerSettings.ParseConnectionString("data source=srv; user name=u; password=p;", out url, out username, out password, out version);
+			Assert.Equal(("srv", "u", "p", 0), (url, username, password, version));
+
 			DataSourceDesignerSettings.ParseConnectionString(AdomdDataSource.BuildConnectionString("srv", 0, null, null), out url, out username, out password, out version);
 			Assert.Equal(("srv", "", "", 0), (url, username, password, version));
+
+			DataSourceDesignerSettings.ParseConnectionString(AdomdDataSource.BuildConnectionString(null, 0, null, null), out url, out username, out password, out version);
+			Assert.Equal("", url);
 		}
 
 		[Fact]

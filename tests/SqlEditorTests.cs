@@ -108,12 +108,22 @@ namespace Infragistics.Win.Design.Tests
 			using (SqlEditor sql = new SqlEditor { Size = new Size(400, 100) })
 			using (new SqlParser(sql))
 			{
+				int presses = 0;
+				sql.KeyPress += (s, e) => presses++;
 				sql.Text = "select a from t where a<>\tb and";
 				Key(sql, Keys.End);
 				Type(sql, " ");
 				Assert.Equal("SELECT a FROM t WHERE a<> b AND ", sql.Text);
 				Assert.Equal(31, ((ParseError)Mark(sql).PrimaryContext).Offset);
 				Assert.Equal(Token(sql, "AND ").Rect, Mark(sql).Rect);
+				Assert.Equal(1, presses);
+
+				// Markup characters in a literal stay as typed; a comment and the line break after it stay too.
+				sql.Text = "select '&lt;' -- c\r\nfrom t";
+				Key(sql, Keys.End);
+				Type(sql, " ");
+				Assert.Equal("SELECT '&lt;' -- c\r\nFROM t ", sql.Text);
+				Assert.True(Token(sql, "FROM").Rect.Y > Token(sql, "SELECT").Rect.Y);
 			}
 		}
 

@@ -116,6 +116,14 @@ namespace Infragistics.Win.Design.Tests
 				Drag(control, Thumb<StopThumbUIElement>(control, 2), new Point(X(0.8f), 100));
 				Assert.Equal(new[] { 0.1f, 0.5f, 0.8f, 0.9f }, Stops(control));
 				Assert.Equal(0.75, Value(control, 2), 3);
+				Mouse(control, "OnMouseUp", MouseButtons.Left, new Point(X(0.8f), 100));
+
+				// Values run from the area's top (1) to half a thumb above its bottom (106): 0 is centred at 86, and 46 stands for 40/79.
+				control.Tick = 0;
+				Drag(control, Thumb<StopValueThumbUIElement>(control, 0), new Point(X(0.1f), 86));
+				Assert.Equal((0f, 86), (Value(control, 0), Thumb<StopValueThumbUIElement>(control, 0).Y));
+				Mouse(control, "OnMouseMove", MouseButtons.Left, new Point(X(0.1f), 46));
+				Assert.Equal(0.51f, Value(control, 0));
 			}
 		}
 
@@ -156,11 +164,11 @@ namespace Infragistics.Win.Design.Tests
 
 				control.Tick = 0.1f;
 				control.Initialize(new[] { 0.37, 0.12 });
-				Assert.Equal(new[] { 0.1f, 0.3f }, Stops(control));
+				Assert.Equal(new[] { 0.1f, 0.4f }, Stops(control));
 
 				control.Tick = 0;
 				control.Precision = 3;
-				Assert.Equal(0.124f, control.Round(0.1234));
+				Assert.Equal(0.123f, control.Round(0.1234));
 
 				Assert.Throws<ArgumentOutOfRangeException>(() => control.Tick = 1.5f);
 				Assert.Throws<ArgumentOutOfRangeException>(() => control.Precision = 1);

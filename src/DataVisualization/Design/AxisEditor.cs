@@ -146,6 +146,7 @@ namespace Infragistics.Win.DataVisualization.Design
 			internal void Initialize(IWindowsFormsEditorService svc, Axis filterOut, AxesCollection axes, Type propertyType)
 			{
 				this.svc = svc;
+				this.selectedIndex = null;
 				Items.Clear();
 				List<Axis> list = GetList(axes, propertyType, filterOut);
 				if (list == null)

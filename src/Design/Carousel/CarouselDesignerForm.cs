@@ -245,7 +245,6 @@ namespace Infragistics.Win.Design.Carousel
             if (null != this.componentService)
             {
                 this.componentService.OnComponentChanging(this.carouselBeingDesigned, null);
-                this.componentService.OnComponentChanged(this.carouselBeingDesigned, null, null, null);
             }
 
             this.carouselBeingDesigned.DesignerChangeNotificationsDisabled = true;
@@ -254,6 +253,11 @@ namespace Infragistics.Win.Design.Carousel
         private void CommitTransaction()
         {
             this.carouselBeingDesigned.DesignerChangeNotificationsDisabled = false;
+
+            if (null != this.componentService)
+            {
+                this.componentService.OnComponentChanged(this.carouselBeingDesigned, null, null, null);
+            }
 
             if (null != this.transaction)
             {

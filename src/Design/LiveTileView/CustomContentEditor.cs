@@ -366,7 +366,8 @@ namespace Infragistics.Win.Design.LiveTileView
 
             ICustomTileContent customTileContent = content as ICustomTileContent;
             this.content = customTileContent != null ? customTileContent.Clone() as LiveTileContentBase : null;
-            this.content.Initialize( content.Owner );
+            if ( this.content != null )
+                this.content.Initialize( content.Owner );
 
             this.originalContent = customTileContent != null ? customTileContent.Clone() as LiveTileContentBase : null;
 
@@ -424,7 +425,7 @@ namespace Infragistics.Win.Design.LiveTileView
         {
             UIElement element = this.ControlUIElement.ElementFromPoint( location );
 
-            return element.GetContext( typeof( LiveTileContentElementBase ) ) as LiveTileContentElementBase;
+            return element != null ? element.GetContext( typeof( LiveTileContentElementBase ) ) as LiveTileContentElementBase : null;
         } 
         #endregion // GetElementFrom
 

@@ -895,7 +895,7 @@ namespace Infragistics.Win.Design.LiveTileView
 
                 case TileImageSize.MediumImageSizeCustom:
 
-                    if (liveTileTemplateImage.Alpha != 0xFF)
+                    if (liveTileTemplateImage.Alpha == 0xFF)
                     {
                         // Because loading more than one image causes the first image to hide behind the next,
                         // the image is displayed with reduced opacity.
@@ -1306,8 +1306,8 @@ namespace Infragistics.Win.Design.LiveTileView
 
             TileTemplateInfoEventArgs tileTemplateInfoArgs = new TileTemplateInfoEventArgs(tileTypeEntry);
 
-            ulv.DoDragDrop(tileTemplateInfoArgs, DragDropEffects.Copy);
             this.OnTileTemplateDragStarted(tileTemplateInfoArgs);
+            ulv.DoDragDrop(tileTemplateInfoArgs, DragDropEffects.Copy);
         }
         #endregion //ultraListView_MouseMove
 

@@ -96,7 +96,6 @@ internal class SqlEditor : UltraFormattedTextEditor, ISqlEditor, ISqlErrorConsum
 
 	protected override void OnKeyPress(KeyPressEventArgs e) 
 	{
-		base.OnKeyPress(e);
 		if (this.SqlEditorKeyPress != null)
 		{
 			SqlEditorKeyPressEventArgs eventArgs = new SqlEditorKeyPressEventArgs(e.KeyChar);
@@ -197,14 +196,7 @@ internal class SqlEditor : UltraFormattedTextEditor, ISqlEditor, ISqlErrorConsum
 
             //note the XML parser that ships with the link label is wicked stupid
             //
-            if (string.Equals("<", text, StringComparison.InvariantCultureIgnoreCase))
-            {
-                text = "&lt;";
-            }
-            else if (string.Equals(">", text, StringComparison.InvariantCultureIgnoreCase))
-            {
-                text = "&gt;";
-            }
+            text = text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
 
             if (ConvertWhiteSpace(text, out htmlToken))
             {
@@ -256,7 +248,7 @@ internal class SqlEditor : UltraFormattedTextEditor, ISqlEditor, ISqlErrorConsum
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < value.Length; i++)
         {
-            builder.Append("&edsp;");
+            builder.Append(value[i] == ' ' || value[i] == '\t' ? "&edsp;" : value[i].ToString());
         }
 
         ws = builder.ToString();

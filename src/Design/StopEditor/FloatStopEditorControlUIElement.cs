@@ -44,7 +44,7 @@ namespace Infragistics.Win.Design.StopEditor
 				// The value thumb is placed vertically within the stop area according to the stop's value.
 				Size valueThumbSize = new Size(control.ThumbSize.Width, control.ThumbSize.Width);
 				int top = stopAreaRect.Top;
-				int bottom = stopAreaRect.Height - valueThumbSize.Height;
+				int bottom = stopAreaRect.Bottom - valueThumbSize.Height;
 				bottom -= control.ThumbSize.Height / 2;
 
 				int scale = bottom - top;

@@ -86,7 +86,7 @@ namespace Infragistics.Win.Design.StopEditor
 			else
 			{
 				int valueThumbHeight = control.ThumbSize.Width;
-				int bottom = stopAreaRect.Height - valueThumbHeight - control.ThumbSize.Height / 2;
+				int bottom = stopAreaRect.Bottom - valueThumbHeight - control.ThumbSize.Height / 2;
 				int thumbTop = point.Y - valueThumbHeight / 2;
 				value = (bottom - thumbTop) / (float)(bottom - stopAreaRect.Top);
 			}

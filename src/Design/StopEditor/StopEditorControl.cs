@@ -279,7 +279,7 @@ namespace Infragistics.Win.Design.StopEditor
 			}
 			set
 			{
-				value = (float)Math.Round(value, DefaultPrecision);
+				value = (float)Math.Round(value, this.Precision);
 				if (value < 0 || value > 1.0)
 					throw new ArgumentOutOfRangeException("value");
 
@@ -567,15 +567,15 @@ namespace Infragistics.Win.Design.StopEditor
 		{
 			float tick = this.Tick;
 			// A step value of 0 rounds to the precision level of the editor.
-			float convert = (float)Math.Pow(10, this.Precision);
-			int newTick = tick == 0 ? 1 : (int)(tick * convert);
+			double convert = Math.Pow(10, this.Precision);
+			long newTick = tick == 0 ? 1 : (long)Math.Round(tick * convert);
 
 			// Make sure the new tick doesn't end up as 0.
 			newTick = Math.Max(newTick, 1);
 
-			int v = (int)Math.Ceiling((value * convert));
+			long v = (long)Math.Round(value * convert);
 			// The round should be based on the nearest multiple of the tick.
-			int r = (v / newTick) * newTick;
+			long r = (long)Math.Round(v / (double)newTick) * newTick;
 			return (float)(r / (convert));
 		} 
 		#endregion //Round

@@ -241,11 +241,11 @@ namespace Infragistics.Win.Design.WinPivotGrid
                 password = string.Empty;
                 olapVersion = 0;
 
-                System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex("data(\\s*)source(\\s*)=(\\s*)[^;]+;");
-                System.Text.RegularExpressions.Regex r2 = new System.Text.RegularExpressions.Regex("user(\\s*)name(\\s*)=(\\s*)[^;]+;");
-                System.Text.RegularExpressions.Regex r3 = new System.Text.RegularExpressions.Regex("password(\\s*)=(\\s*)[^;]+;");
-                System.Text.RegularExpressions.Regex r4 = new System.Text.RegularExpressions.Regex("provider(\\s*)=(\\s*)[^;]+;");
-                System.Text.RegularExpressions.Regex r5 = new System.Text.RegularExpressions.Regex("\"[^\"]+\"");
+                System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex("data(\\s*)source(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex r2 = new System.Text.RegularExpressions.Regex("user(\\s*)name(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex r3 = new System.Text.RegularExpressions.Regex("password(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex r4 = new System.Text.RegularExpressions.Regex("provider(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex r5 = new System.Text.RegularExpressions.Regex("\"[^\"]*\"|(?<==\\s*)[^\\s\";][^\";]*?(?=\\s*(;|$))");
 
                 System.Text.RegularExpressions.Match match = null;
 
