@@ -494,8 +494,8 @@ namespace Infragistics.Win.Design.Carousel
 				string title = SR.GetString("CarouselDesigner_ConfirmCancelTitle");
 				string message = SR.GetString("CarouselDesigner_ConfirmCancelText");
 
-				DialogResult result2 = Infragistics.Win.UltraMessageBox.UltraMessageBoxManager.Show(this, message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
-				switch (result2)
+				DialogResult result = Infragistics.Win.UltraMessageBox.UltraMessageBoxManager.Show(this, message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+				switch (result)
 				{
 					case DialogResult.No:
 						// Do nothing, continue as normal.

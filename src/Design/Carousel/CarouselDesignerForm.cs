@@ -177,7 +177,7 @@ namespace Infragistics.Win.Design.Carousel
             this.ultraTabControl1.DrawFilter = new TabControlElementFilter();
             this.ultraDockManager1.CreationFilter = new DockManagerElementFilter();
             EditorsElementFilter editorsElementFilter = new EditorsElementFilter();
-            IntTextEditor[] ote = new IntTextEditor[]
+            IntTextEditor[] intTextEditors = new IntTextEditor[]
             {
                 this.txtItemWidth,
                 this.txtItemHeight,
@@ -187,7 +187,7 @@ namespace Infragistics.Win.Design.Carousel
 
             this.ucpPathColor.DrawFilter = editorsElementFilter;
             
-            foreach(IntTextEditor e in ote)
+            foreach(IntTextEditor e in intTextEditors)
             {
                 e.DrawFilter = editorsElementFilter;    
             }
@@ -230,7 +230,7 @@ namespace Infragistics.Win.Design.Carousel
 
         private void BeginTransaction()
         {
-            System.IServiceProvider site = ((System.ComponentModel.Component)this.carouselBeingDesigned).Site;
+            System.IServiceProvider site = this.carouselBeingDesigned.Site;
             if (null != site)
             {
                 this.componentService = site.GetService(typeof(IComponentChangeService)) as IComponentChangeService;
@@ -293,14 +293,14 @@ namespace Infragistics.Win.Design.Carousel
 
         private void Dirty()
         {
-            if (this.DirtyNotifcationsSuspended)
+            if (this.DirtyNotificationsSuspended)
                 return;
 
             this.btnApply.Enabled = true;
             this.btnOk.Enabled = true;
         }
 
-        private bool DirtyNotifcationsSuspended
+        private bool DirtyNotificationsSuspended
         {
             get
             {

@@ -87,8 +87,7 @@ namespace Infragistics.Win.Design.StopEditor
 
 			foreach (double v in values)
 			{
-				double val = v;
-				float pos = this.Round(val);
+				float pos = this.Round(v);
 				this.Stops.Add(pos);
 			}
 		}
@@ -624,7 +623,7 @@ namespace Infragistics.Win.Design.StopEditor
             }
 
             // Use the font of the control
-            Control c = (Control)this;
+            Control c = this;
             Font font = c.Font;
 
             // Set AppearanceData var to tooltip's properties so we can call a custom 

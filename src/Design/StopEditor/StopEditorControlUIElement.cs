@@ -16,7 +16,7 @@ namespace Infragistics.Win.Design.StopEditor
 
 		#region Constructor
 		internal StopEditorControlUIElement (StopEditorControl control)
-			: base((Control)control, (IUltraControl)control)
+			: base(control, control)
 		{
 			
 		} 
