@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
-using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Infragistics.Shared;
 namespace Infragistics.Win.DataVisualization.Design
@@ -31,8 +30,7 @@ namespace Infragistics.Win.DataVisualization.Design
 		{
 			series = context == null ? null : context.Instance as Series;
 			axis = context == null ? null : series == null ? context.Instance as Axis : null;
-			SeriesViewer viewer = series != null ? series.SeriesViewer : axis != null ? axis.SeriesViewer : null;
-			return viewer;
+			return series != null ? series.SeriesViewer : axis != null ? axis.SeriesViewer : null;
 		}
 
 		/// <summary>
@@ -65,8 +63,7 @@ namespace Infragistics.Win.DataVisualization.Design
 
 			if (!listBox.HasItems)
 			{
-				string msg = SR.GetString("AxisEditor.NoItems");
-				throw new Exception(msg);
+				throw new Exception(SR.GetString("AxisEditor.NoItems"));
 			}
 
 			svc.DropDownControl(listBox);
@@ -93,7 +90,7 @@ namespace Infragistics.Win.DataVisualization.Design
 		private static List<Axis> GetList(AxesCollection axes, Type propertyType, Axis filterOut)
 		{
 			List<Axis> list = null;
-			foreach (Axis axis in (Collection<Axis>)axes)
+			foreach (Axis axis in axes)
 			{
 				Type axisType = axis != null ? axis.GetType() : null;
 				if (axisType == null)
@@ -119,9 +116,9 @@ namespace Infragistics.Win.DataVisualization.Design
 			if (object.ReferenceEquals(axis, target))
 				return true;
 
-			for (Axis aTarget = target.CrossingAxis; aTarget != null; aTarget = aTarget.CrossingAxis)
+			for (Axis crossingAxis = target.CrossingAxis; crossingAxis != null; crossingAxis = crossingAxis.CrossingAxis)
 			{
-				if (object.ReferenceEquals(aTarget, axis))
+				if (object.ReferenceEquals(crossingAxis, axis))
 					return true;
 			}
 

@@ -44,7 +44,7 @@ namespace Infragistics.Win.DataVisualization.Design
 			}
 			else if (lgb != null)
 			{
-				using (System.Drawing.Brush b = ToGdiBrush(lgb, (Rectangle)e.Bounds))
+				using (System.Drawing.Brush b = ToGdiBrush(lgb, e.Bounds))
 					e.Graphics.FillRectangle(b, e.Bounds);
 			}
 			else

@@ -94,19 +94,15 @@ namespace Infragistics.Win.Design.Internal
 
         private object CreateTSql100Parser(bool initialQuotedIdentifiers = true)
         {
-            Type strongType = this.TSql100ParserType;
+            Type parserType = this.TSql100ParserType;
 
-            ConstructorInfo info = strongType.GetConstructor(new Type[] { typeof(bool) } );
-            object parser = info.Invoke(new object[] { initialQuotedIdentifiers });
-
-            return parser;
+            ConstructorInfo info = parserType.GetConstructor(new Type[] { typeof(bool) } );
+            return info.Invoke(new object[] { initialQuotedIdentifiers });
         }
 
         public TSqlScript Parse(TextReader reader, out IList<TSqlParseError> errors)
         {
             errors = null;
-
-            object Parser = this.Parser;
 
             Type OutType = typeof(IList<>);
             OutType = OutType.MakeGenericType(new Type[] { this.ParseErrorType });
@@ -114,7 +110,7 @@ namespace Infragistics.Win.Design.Internal
             MethodInfo ParseMethod = this.TSqlParserType.GetMethod("Parse", new Type[] { typeof(TextReader), OutType.MakeByRefType() });
 
             object[] args = new object[] { reader, errors };
-            object result = ParseMethod.Invoke(Parser, args);
+            object result = ParseMethod.Invoke(this.Parser, args);
             object passBackErrors = args[1];
 
 
@@ -123,7 +119,7 @@ namespace Infragistics.Win.Design.Internal
 
             IList tokenStream = scriptTokenStream as IList;
 
-            Type tsqlToken = this.TSqlParserTokenType;
+            Type parserTokenType = this.TSqlParserTokenType;
             List<TSqlParserToken> parserTokenStream = new List<TSqlParserToken>();
 
             TSqlTokenType tokenType;
@@ -132,13 +128,13 @@ namespace Infragistics.Win.Design.Internal
 
             foreach (var item in tokenStream)
             {
-                prop = tsqlToken.GetProperty("TokenType");
+                prop = parserTokenType.GetProperty("TokenType");
                 tokenType = (TSqlTokenType)prop.GetValue(item, null);
 
-                prop = tsqlToken.GetProperty("Offset");
+                prop = parserTokenType.GetProperty("Offset");
                 offset = (int)prop.GetValue(item, null);
 
-                prop = tsqlToken.GetProperty("Text");
+                prop = parserTokenType.GetProperty("Text");
                 text = prop.GetValue(item, null) as string;
 
                 parserTokenStream.Add(new TSqlParserToken(tokenType, offset, text));

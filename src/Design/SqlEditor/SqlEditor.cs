@@ -241,8 +241,8 @@ internal class SqlEditor : UltraFormattedTextEditor, ISqlEditor, ISqlErrorConsum
     {
         ws = string.Empty;
 
-        string temp = value.Trim();
-        if (temp.Length == value.Length)
+        string trimmed = value.Trim();
+        if (trimmed.Length == value.Length)
             return false;
 
         StringBuilder builder = new StringBuilder();

@@ -241,19 +241,19 @@ namespace Infragistics.Win.Design.WinPivotGrid
                 password = string.Empty;
                 olapVersion = 0;
 
-                System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex("data(\\s*)source(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                System.Text.RegularExpressions.Regex r2 = new System.Text.RegularExpressions.Regex("user(\\s*)name(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                System.Text.RegularExpressions.Regex r3 = new System.Text.RegularExpressions.Regex("password(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                System.Text.RegularExpressions.Regex r4 = new System.Text.RegularExpressions.Regex("provider(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                System.Text.RegularExpressions.Regex r5 = new System.Text.RegularExpressions.Regex("\"[^\"]*\"|(?<==\\s*)[^\\s\";][^\";]*?(?=\\s*(;|$))");
+                System.Text.RegularExpressions.Regex dataSourceRegex = new System.Text.RegularExpressions.Regex("data(\\s*)source(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex userNameRegex = new System.Text.RegularExpressions.Regex("user(\\s*)name(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex passwordRegex = new System.Text.RegularExpressions.Regex("password(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex providerRegex = new System.Text.RegularExpressions.Regex("provider(\\s*)=(\\s*)[^;]+(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                System.Text.RegularExpressions.Regex valueRegex = new System.Text.RegularExpressions.Regex("\"[^\"]*\"|(?<==\\s*)[^\\s\";][^\";]*?(?=\\s*(;|$))");
 
                 System.Text.RegularExpressions.Match match = null;
 
-                match = r1.Match(connectionString);
+                match = dataSourceRegex.Match(connectionString);
                 if (match.Success)
                 {
                     string dataSource = match.Value;
-                    match = r5.Match(dataSource);
+                    match = valueRegex.Match(dataSource);
                     if (match.Success)
                     {
                         url = match.Value.Replace("\"", string.Empty);
@@ -282,30 +282,30 @@ namespace Infragistics.Win.Design.WinPivotGrid
                     }
                 }
 
-                match = r2.Match(connectionString);
+                match = userNameRegex.Match(connectionString);
                 if (match.Success)
                 {
-                    match = r5.Match(match.Value);
+                    match = valueRegex.Match(match.Value);
                     if (match.Success)
                     {
                         username = match.Value.Replace("\"", string.Empty);
                     }
                 }
 
-                match = r3.Match(connectionString);
+                match = passwordRegex.Match(connectionString);
                 if (match.Success)
                 {
-                    match = r5.Match(match.Value);
+                    match = valueRegex.Match(match.Value);
                     if (match.Success)
                     {
                         password = match.Value.Replace("\"", string.Empty);
                     }
                 }
 
-                match = r4.Match(connectionString);
+                match = providerRegex.Match(connectionString);
                 if (match.Success)
                 {
-                    match = r5.Match(match.Value);
+                    match = valueRegex.Match(match.Value);
                     if (match.Success)
                     {
                         string provider = match.Value.Replace("\"", string.Empty);
@@ -327,7 +327,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
 
         internal void InitializeFrom(DataSourceDesignerSettings source)
         {
-            this.provider = (DataSourceProvider)(source != null ? source.provider : DataSourceProvider.XMLA);
+            this.provider = source != null ? source.provider : DataSourceProvider.XMLA;
             this.Catalog = source != null ? source.Catalog : null;
             this.Cube = source != null ? source.Cube : null;
             this.Columns = source != null ? source.Columns : null;
@@ -394,7 +394,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
         #region Constructor
         internal  FlatDataSourceDesignerSettings()
         {
-            this.Provider = ((DataSourceProvider)DataSourceProvider.Flat).ToString();
+            this.Provider = DataSourceProvider.Flat.ToString();
         }
         #endregion //Constructor
 
@@ -455,7 +455,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
 
         internal void InitializeFrom(FlatDataSourceDesignerSettings source)
         {
-            this.provider = (DataSourceProvider)(source != null ? source.provider : DataSourceProvider.Flat);
+            this.provider = source != null ? source.provider : DataSourceProvider.Flat;
             this.Columns = source != null ? source.Columns : null;
             this.Filters = source != null ? source.Filters : null;
             this.Measures = source != null ? source.Measures : null;
@@ -483,9 +483,7 @@ namespace Infragistics.Win.Design.WinPivotGrid
             settings.Measures = this.Measures;
             settings.Rows = this.Rows;
 
-            FlatDataSource source = new FlatDataSource(adapter, this.DisplayName, this.DimensionName, settings);
-
-            return source;
+            return new FlatDataSource(adapter, this.DisplayName, this.DimensionName, settings);
         }
         #endregion //Internal
 
