@@ -148,8 +148,8 @@ namespace Infragistics.Win.Design.LiveTileView
                     ContentDesignerMetrics metrics = customTileContent.DesignMetrics;
 
                     metrics.ResolutionScale = control.ResolutionScale;
-                    metrics.TileSizeSmall = ((ResolutionIndependentMetrics)control.Metrics[control.ResolutionScale]).TileSizeSmall;
-                    metrics.TileSpacing = ((ResolutionIndependentMetrics)control.Metrics[control.ResolutionScale]).TileSpacing;
+                    metrics.TileSizeSmall = control.Metrics[control.ResolutionScale].TileSizeSmall;
+                    metrics.TileSpacing = control.Metrics[control.ResolutionScale].TileSpacing;
                 }
 
                 return this.content;
@@ -378,8 +378,8 @@ namespace Infragistics.Win.Design.LiveTileView
             {
                 PropertyChangedEventHandler handler = new PropertyChangedEventHandler( this.OnLiveTileViewControlPropertyChanged );
 
-                ( (UltraControlBase)control ).PropertyChanged -= handler;
-                ( (UltraControlBase)control ).PropertyChanged += handler;
+                control.PropertyChanged -= handler;
+                control.PropertyChanged += handler;
             }
 
             this.Margin = new Padding( StateDepictionUIElement.GetThickness( control ) );
@@ -482,7 +482,7 @@ namespace Infragistics.Win.Design.LiveTileView
                 {
                     PropertyChangedEventHandler handler = new PropertyChangedEventHandler( this.OnLiveTileViewControlPropertyChanged );
 
-                    ( (UltraControlBase)control ).PropertyChanged -= handler;
+                    control.PropertyChanged -= handler;
                 }
             }
         }
@@ -510,7 +510,6 @@ namespace Infragistics.Win.Design.LiveTileView
         {
             if ( this.AutoAdjustSize )
             {
-                Size margins = this.Margin.Size;
                 Size gridSize = this.GridSize;
                 DrawingRectangle clientArea = this.GetClientArea( width, height );
 
@@ -582,11 +581,9 @@ namespace Infragistics.Win.Design.LiveTileView
         {
             base.OnMouseMove( e );
 
-            Padding margins = this.Margin;
             Size gridSize = this.GridSize;
             DrawingRectangle clientArea = this.ClientArea;
             Point location = e.Location;
-            Size sizeMargin = new Size( margins.Left + CustomContentEditor.BorderWidth, margins.Top + CustomContentEditor.BorderWidth );
 
             if ( clientArea.Contains( location ) )
             {
@@ -647,11 +644,11 @@ namespace Infragistics.Win.Design.LiveTileView
         {
             Padding padding = this.Margin;
             int edge = CustomContentEditor.BorderWidth;
-            Point sizeMargin = location;
-            sizeMargin.Offset( edge * -1, edge * -1 );
-            sizeMargin.Offset( padding.Left * -1, padding.Top * -1 );
+            Point clientLocation = location;
+            clientLocation.Offset( edge * -1, edge * -1 );
+            clientLocation.Offset( padding.Left * -1, padding.Top * -1 );
 
-            return sizeMargin;
+            return clientLocation;
         }
         #endregion // GridLocationFromPoint
         #endregion // Methods

@@ -256,7 +256,7 @@ namespace Infragistics.Win.Design.LiveTileView
                 }
 
                 if (scale == null)
-                    return 1f;
+                    return DEFAULT_SCALING;
 
                 return (float)Convert.ToDouble(scale);
             }
@@ -555,22 +555,22 @@ namespace Infragistics.Win.Design.LiveTileView
         /// <returns></returns>
         private TileTemplateTypeEntry[] GetTemplateTypes()
         {
-            List<TileTemplateTypeEntry> tileTemplateTypeEntry = new List<TileTemplateTypeEntry>();
+            List<TileTemplateTypeEntry> tileTemplateTypeEntries = new List<TileTemplateTypeEntry>();
 
             // The StaticTile and LiveTile entries are added first.
             // static tile addition
             Type entryType = typeof(StaticTile);
             
             TileTemplateTypeEntry entry = new TileTemplateTypeEntry(entryType, this.CreateImage(entryType, TileSize.Medium), TileSize.Medium);
-            tileTemplateTypeEntry.Add(entry);
+            tileTemplateTypeEntries.Add(entry);
 
             entry = new TileTemplateTypeEntry(entryType, this.CreateImage(entryType, TileSize.Small), TileSize.Small);
-            tileTemplateTypeEntry.Add(entry);
+            tileTemplateTypeEntries.Add(entry);
             
             // Live tile addition
             entryType = typeof(LiveTile);
             entry = new TileTemplateTypeEntry(entryType, this.CreateImage(entryType, TileSize.Small), TileSize.Small);
-            tileTemplateTypeEntry.Add(entry);
+            tileTemplateTypeEntries.Add(entry);
 
             Assembly[] assemblies = System.AppDomain.CurrentDomain.GetAssemblies();
 
@@ -604,11 +604,11 @@ namespace Infragistics.Win.Design.LiveTileView
                         continue;
 
                     entry = new TileTemplateTypeEntry(assemblyType, CreateImage(assemblyType, this.GetLiveTileSize(assemblyType)), this.GetLiveTileSize(assemblyType));
-                    tileTemplateTypeEntry.Add(entry);
+                    tileTemplateTypeEntries.Add(entry);
                 }
             }
 
-            return tileTemplateTypeEntry.ToArray();
+            return tileTemplateTypeEntries.ToArray();
         }
 
         /// <summary>
@@ -1106,18 +1106,18 @@ namespace Infragistics.Win.Design.LiveTileView
             Rectangle rect = ultraListViewIconicImageArea.Rect;
             rect.Inflate(-4, -4);
             Size origImageSize = image.Size;
-            double imageAspectRations = (double)origImageSize.Width / (double)origImageSize.Height;
-            bool imageWidthAdjusted = imageAspectRations > 1;
+            double imageAspectRatio = (double)origImageSize.Width / (double)origImageSize.Height;
+            bool imageWidthAdjusted = imageAspectRatio > 1;
 
             if (imageWidthAdjusted)
             {
                 imageSize.Width = rect.Width;
-                imageSize.Height = (int)(rect.Height / imageAspectRations);
+                imageSize.Height = (int)(rect.Height / imageAspectRatio);
             }
             else
             {
                 imageSize.Height = rect.Height;
-                imageSize.Width = (int)(rect.Width * imageAspectRations);
+                imageSize.Width = (int)(rect.Width * imageAspectRatio);
             }
 
 
@@ -1750,7 +1750,7 @@ namespace Infragistics.Win.Design.LiveTileView
         {
             #region Private Vars
 
-            private float scale = 1f;
+            private float scale = DEFAULT_SCALING;
 
             #endregion //Private Vars
 

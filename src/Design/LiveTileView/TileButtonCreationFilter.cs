@@ -55,7 +55,7 @@ namespace Infragistics.Win.Design.LiveTileView
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void tileButtonUIElement_TileButtonClicked(object sender, TileButtonCreationFilter.TileButtonClickEventArgs e)
+        private void tileButtonStripUIElement_TileButtonClicked(object sender, TileButtonCreationFilter.TileButtonClickEventArgs e)
         {
             this.TileButtonClicked(sender, e);
         }
@@ -113,13 +113,12 @@ namespace Infragistics.Win.Design.LiveTileView
                         if (tile != null 
                             && (tile.State & Infragistics.Win.UltraWinLiveTileView.UIElements.TileState.IsSelected) == Infragistics.Win.UltraWinLiveTileView.UIElements.TileState.IsSelected)
                         {
-                            bool showEditButton = this.ShowEditButton;
                             Rectangle stateDepictionRect = stateDepiction.Rect;
                             //shrink the rect for the button... better visually
                             stateDepictionRect.Inflate(-8, -8);
 
-                            TileButtonStripUIElement tileButtonStripUIElement = new TileButtonStripUIElement(parent, tile, showEditButton);
-                            tileButtonStripUIElement.TileButtonClicked += new EventHandler<TileButtonCreationFilter.TileButtonClickEventArgs>(tileButtonUIElement_TileButtonClicked);
+                            TileButtonStripUIElement tileButtonStripUIElement = new TileButtonStripUIElement(parent, tile, this.ShowEditButton);
+                            tileButtonStripUIElement.TileButtonClicked += new EventHandler<TileButtonCreationFilter.TileButtonClickEventArgs>(tileButtonStripUIElement_TileButtonClicked);
 
                             Rectangle tileButtonsRect = stateDepictionRect;
                             //set the width to the calculated width (from a item element)
