@@ -152,7 +152,7 @@ namespace Infragistics.Designers.SqlEditor
 		// The key's character is not in the text yet: what is parsed is the text it ends.
 		private void OnKeyPress(object sender, SqlEditorKeyPressEventArgs e)
 		{
-			TSqlParserToken token = this.Parse(e.KeyChar.ToString(), out IList<TSqlParseError> errors)?.ScriptTokenStream[0];
+			TSqlParserToken token = this.Parse(e.KeyChar.ToString(), out _)?.ScriptTokenStream[0];
 			if (token != null && this.editor.IsParseTrigger(token.TokenType.ToString()))
 				this.Parse();
 		}

@@ -316,12 +316,12 @@ namespace Infragistics.Win.UltraWinLiveTileView
 	{
 		internal ResolutionIndependentMetrics(float factor)
 		{
-			int S(int value) => (int)Math.Round(value * factor);
-			this.TileSizeSmall = new Size(S(70), S(70));
-			this.TileSizeMedium = new Size(S(150), S(150));
-			this.TileSizeWide = new Size(S(310), S(150));
-			this.TileSizeLarge = new Size(S(310), S(310));
-			this.TileSpacing = S(10);
+			int Scaled(int value) => (int)Math.Round(value * factor);
+			this.TileSizeSmall = new Size(Scaled(70), Scaled(70));
+			this.TileSizeMedium = new Size(Scaled(150), Scaled(150));
+			this.TileSizeWide = new Size(Scaled(310), Scaled(150));
+			this.TileSizeLarge = new Size(Scaled(310), Scaled(310));
+			this.TileSpacing = Scaled(10);
 		}
 
 		public Size TileSizeSmall { get; set; }

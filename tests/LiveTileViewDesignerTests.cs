@@ -157,7 +157,7 @@ namespace Infragistics.Win.Design.Tests
 					form.Show();
 					var picker = Field<Picker>(form, "templatePicker");
 					Assert.Equal(new[] { typeof(LiveTileMediumCustomContent), typeof(LiveTileWideCustomContent), typeof(LiveTileLargeCustomContent) },
-						new[] { "ulvMedium", "ulvWide", "ulvLarge" }.Select(name => ((Picker.TileTemplateTypeEntry)Field<UltraListView>(picker, name).Items.Cast<UltraListViewItem>().Single().Tag).Type));
+						new[] { "ulvMedium", "ulvWide", "ulvLarge" }.Select(name => ((Picker.TileTemplateTypeEntry)Field<UltraListView>(picker, name).Items.Single().Tag).Type));
 
 					var medium = Field<UltraListView>(picker, "ulvMedium");
 					Mouse(medium, "OnMouseDoubleClick", Center(Element<UltraListViewItemUIElement>(medium)));

@@ -42,7 +42,7 @@ namespace Infragistics.Win.Design.Tests
 					var settings = Assert.IsType<DataSourceDesignerSettings>(properties.SelectedObject);
 					foreach (var value in values)
 						TypeDescriptor.GetProperties(settings)[value.Key].SetValue(settings, value.Value);
-					((Button)form.AcceptButton).PerformClick();
+					form.AcceptButton.PerformClick();
 				});
 				var adomd = (AdomdInitialSettings)Assert.IsType<AdomdDataSource>(grid.DataSource).GetInitialSettings();
 				Assert.Equal(new[] { "Adventure Works DW", "Adventure Works", "[Date].[Calendar]" }, new[] { adomd.Catalog, adomd.Cube, adomd.Rows });
@@ -53,7 +53,7 @@ namespace Infragistics.Win.Design.Tests
 					Assert.Equal("ADOMD", provider.SelectedItem);
 					foreach (var value in values)
 						Assert.Equal(value.Value, TypeDescriptor.GetProperties(properties.SelectedObject)[value.Key].GetValue(properties.SelectedObject));
-					((Button)form.CancelButton).PerformClick();
+					form.CancelButton.PerformClick();
 				}));
 			}
 		}
